@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AbsorbView : MonoBehaviour
+{
+    public bool GotHit()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CameraConnectToInput : MonoBehaviour
+{
+	void Awake()
+	{
+	}
+}

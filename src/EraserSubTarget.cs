@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class EraserSubTarget : MonoBehaviour
+{
+	public EraserTarget eraser_target;
+
+	public void Start()
+	{
+		MeshRenderer temp = gameObject.GetComponent<MeshRenderer>();
+
+		if( temp != null )
+			temp.enabled = false;
+
+	}
+
+	public bool EraserSubTarget_Selected()
+	{
+		if( eraser_target != null )
+		{
+			return eraser_target.EraserTarget_Selected();
+		}
+
+		return false;
+	}
+
+	public bool EraserSubTarget_Unselected()
+	{
+		if( eraser_target != null )
+		{
+			return eraser_target.EraserTarget_Unselected();
+		}
+
+		return false;
+	}
+
+	public bool GotHit( Vector3 source )
+	{
+		if( eraser_target != null )
+		{
+			return eraser_target.GotHit( source );
+		}
+
+		return false;
+	}
+}

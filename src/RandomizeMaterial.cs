@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class RandomizeMaterial : MonoBehaviour
+{
+	public Material[] Materials;
+
+	public MeshRenderer[] Render_Targets;
+	public SkinnedMeshRenderer[] Skinned_Render_Targets;
+
+	// Use this for initialization
+	void Start ()
+	{
+		List<int> possibleify = new List<int>();
+
+		for (int i = 0; i < Render_Targets.Length; i++)
+			possibleify.Add(i);
+		
+		foreach (MeshRenderer r in Render_Targets)
+		{
+			int index = Random.Range(0, possibleify.Count);
+			r.material = Materials[possibleify[index]];
+
+			possibleify.RemoveAt(index);
+		}
+
+
+		possibleify = new List<int>();
+
+		for (int i = 0; i < Skinned_Render_Targets.Length; i++)
+			possibleify.Add(i);
+
+		foreach (SkinnedMeshRenderer r in Skinned_Render_Targets)
+		{
+			int index = Random.Range(0, possibleify.Count);
+			r.material = Materials[possibleify[index]];
+
+			possibleify.RemoveAt(index);
+		}
+	}
+}

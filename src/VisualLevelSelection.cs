@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class VisualLevelSelection : MonoBehaviour {
+
+    public NewCalenderManager m_NewCalenderManager;
+
+    public bool Aimed_At_Level = false;
+
+    PlayerControllerParent m_Pointer;
+
+    void Awake()
+    {
+        m_Pointer = LINKER.m._PlayerControllerParent;
+    }
+
+    float Max_View_Distance = 500;
+
+    void Update() {        
+        GameObject m_GameObject = m_Pointer.m_LaserPointer.Current_GameObject;
+
+        if( m_GameObject != null )
+        {
+            string temp = m_GameObject.name;
+
+            Aimed_At_Level = true;
+
+            m_NewCalenderManager.SelectBlock( temp );
+        }
+	}
+}
