@@ -106,7 +106,7 @@ public class AUDIO : WAITFORME
         Sounds_This_Frame = new Dictionary<string, List<Vector3>>();
     }
 
-    public float PlayAudioClip(string clip_name, bool LOOP, bool CROSSFADE = true)
+    public float PlayAudioClip(string clip_name, bool LOOP = false, bool CROSSFADE = true)
     {
         if (PLAYING == 0 || PLAYING == 2)
         {

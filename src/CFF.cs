@@ -72,14 +72,15 @@ public class CFF : MonoBehaviour
 
     public bool Write(string name, int value)
     {
-        return true;
+        return Write(name, value.ToString());
     }
     public bool Write(string name, float value)
     {
-        return true;
+        return Write(name, value.ToString());
     }
     public bool Write(string name, string value)
     {
+        Config_Values[name] = value;
         return true;
     }
 

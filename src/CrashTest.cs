@@ -5,6 +5,7 @@ using System.Collections.Generic;
 public class CrashTest : MonoBehaviour
 {
 	public static CrashTest m        = null;
+	public string URL = "http://www.quiz-server.example/";
 
 	private string GUID;
 	List<string> Send_Messages;
@@ -29,7 +30,7 @@ public class CrashTest : MonoBehaviour
 			{
 				if (Send_Messages.Count > 0)
 				{
-					WWW www_send = new WWW("http://www.quiz-server.example/crashlog.php?guid=" + GUID + "&message=" + WWW.EscapeURL(Send_Messages[0]));
+					WWW www_send = new WWW(URL + "crashlog.php?guid=" + GUID + "&message=" + WWW.EscapeURL(Send_Messages[0]));
 					Send_Messages.RemoveAt(0);
 					yield return www_send;
 					Debug.Log(www_send.error + " " + www_send.text);

@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using TMPro;
 
-using P2T;
 
 public class CreateQuestionTexture : MonoBehaviour
 {

@@ -108,7 +108,7 @@ public class DolphinStudent : MonoBehaviour {
         m_Dividers.SetActive(current_level.Dividers == "true");
     }
 
-    public void MainMenu(bool player, float random_range)
+    public void MainMenu(bool player, float random_range = 0f)
     {
         DOLPHIN_IS_PLAYER = player;
 

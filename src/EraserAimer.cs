@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using P2T;
 
 public class EraserAimer : MonoBehaviour
 {

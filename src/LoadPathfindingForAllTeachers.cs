@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -43,6 +44,57 @@ public class LoadPathfindingForAllTeachers : MonoBehaviour
 		BUILT = false;
 
 		StartCoroutine("BeginPreload");
+	}
+
+	private IEnumerator BeginPreload()
+	{
+		LINKER.m._GAMELEVEL.Preloaded_Pathfinding[Preloaded_Name] = this;
+
+		foreach (Transform child in base.transform)
+		{
+			MovePoint move_point = child.GetComponent<MovePoint>();
+			All_Move_Points.Add(move_point);
+			Move_Points_By_Name.Add(move_point.name, move_point);
+		}
+
+		Preloaded_Paths = new Dictionary<string, Dictionary<string, MovePoint>>();
+
+		foreach (MovePoint start_point in All_Move_Points)
+		{
+			// BREADTH FIRST, SO EACH POINT IS FIRST REACHED BY A SHORTEST PATH
+			Dictionary<string, MovePoint> next_points = new Dictionary<string, MovePoint>();
+			Queue<PathData> open_paths = new Queue<PathData>();
+
+			foreach (MoveTransition transition in start_point.Transitions)
+			{
+				open_paths.Enqueue(new PathData(transition.End_Point, transition.End_Point));
+			}
+
+			while (open_paths.Count > 0)
+			{
+				PathData path = open_paths.Dequeue();
+
+				// NULL TRANSITION OR ALREADY REACHED
+				if (path.Current_Node == null || path.Current_Node == start_point || next_points.ContainsKey(path.Current_Node.name))
+				{
+					continue;
+				}
+
+				// FIRST STEP TAKEN FROM THE START TO GET HERE
+				next_points.Add(path.Current_Node.name, path.Starting_Node);
+
+				foreach (MoveTransition transition in path.Current_Node.Transitions)
+				{
+					open_paths.Enqueue(new PathData(path.Starting_Node, transition.End_Point));
+				}
+			}
+
+			Preloaded_Paths.Add(start_point.name, next_points);
+
+			yield return null;
+		}
+
+		BUILT = true;
 	}
 
 	public MovePoint FindNextSwim(string destination)

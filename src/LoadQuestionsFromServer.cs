@@ -98,6 +98,7 @@ public class LoadQuestionsFromServer : MonoBehaviour
 						question_data.D_Text = doc_info[3];
 						
 						question_data.PictureBytes = picture_bytes;
+						m_Questions.Add(question_data);
 					}
 				}
 			}

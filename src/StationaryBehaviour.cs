@@ -47,7 +47,7 @@ public class StationaryBehaviour : MonoBehaviour
         if(basic_teacher.Destination_MovePoint == null || basic_teacher.Destination_MovePoint.name != Standing_Points[Current_Point])
         {
             Current_Point = 0;
-            m_Teach.BeginMovement(Standing_Points[Current_Point]);
+            m_Teach.BeginMovement(new string[] { Standing_Points[Current_Point] });
         }
         else
         {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Fbs;
-using SheetCodes;
 using UnityEngine;
 public class TeacherDiscipline_SinglePlus : TeacherDiscipline
 {
@@ -70,7 +68,7 @@ public class TeacherDiscipline_SinglePlus : TeacherDiscipline
 		{
 			return;
 		}
-		using (List<BasicTeacher>.Enumerator enumerator = this.m_TeacherController.m_Teachers.GetEnumerator())
+		using (List<BasicTeacher>.Enumerator enumerator = new List<BasicTeacher>(this.m_TeacherController.m_Teachers).GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
@@ -137,7 +135,7 @@ public class TeacherDiscipline_SinglePlus : TeacherDiscipline
 			LINKER.m._GAMELEVEL.Current_Classroom.Current_Student_Target.Student_Animation.StopCowering();
 			this.TEACHER_IS_ANGRY = false;
 			this.DISCIPLINING_STUDENT = false;
-			using (List<BasicTeacher>.Enumerator enumerator2 = LINKER.m._GAMELEVEL.Current_Classroom.Active_TC.m_Teachers.GetEnumerator())
+			using (List<BasicTeacher>.Enumerator enumerator2 = new List<BasicTeacher>(LINKER.m._GAMELEVEL.Current_Classroom.Active_TC.m_Teachers).GetEnumerator())
 			{
 				while (enumerator2.MoveNext())
 				{
@@ -186,7 +184,7 @@ public class TeacherDiscipline_SinglePlus : TeacherDiscipline
 		this.m_Teach.AnimateIdle();
 		yield return new WaitForSeconds(0.5f);
 		this.ClearVariables();
-		using (List<BasicTeacher>.Enumerator enumerator = this.m_TeacherController.m_Teachers.GetEnumerator())
+		using (List<BasicTeacher>.Enumerator enumerator = new List<BasicTeacher>(this.m_TeacherController.m_Teachers).GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{

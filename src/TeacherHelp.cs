@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Fbs;
-using SheetCodes;
 using UnityEngine;
 public class TeacherHelp : AIComponent
 {

@@ -58,7 +58,7 @@ using System.Collections; using System.Collections.Generic; using UnityEngine;
             {
 				// Walk to desk
 				if (m_Teach.Destination_MovePoint.name != m_Teach.Desk_Move_Point)
-					m_Teach.BeginMovement(m_Teach.Desk_Move_Point);
+					m_Teach.BeginMovement(new string[] { m_Teach.Desk_Move_Point });
 				else // idle here
 				{
 					Debug.Log("STOPWAITING " + STOP_WAITING);

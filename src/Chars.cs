@@ -1,0 +1,4 @@
+public static class Chars
+{
+	public static readonly char[] dash = new char[] { '-' };
+}

@@ -1,0 +1,4 @@
+public enum DolphinStudent_State
+{
+    Normal
+}

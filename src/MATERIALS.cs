@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MATERIALS : MonoBehaviour
+{
+    // 4 FRAMES EACH, INDEXED BY LINKER.m.Frame_Index
+    public Material[] WaitForTeacher;
+    public Material[] AreYouSureYes;
+    public Material[] AreYouSureNo;
+
+    public Material No_Sheet;
+}
