@@ -37,6 +37,11 @@ namespace UnityStandIn
         // Starts afresh: drops every object, scene, pending load, key and the clock.
         public static void Reset(int seed = 0)
         {
+            foreach (GameObject go in s_Objects)
+            {
+                go.m_Destroyed = true;
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+            }
             s_Objects.Clear();
             s_PendingLoads.Clear();
             s_DestroyQueue.Clear();
