@@ -8,7 +8,7 @@ using UnityStandIn;
 namespace Player
 {
     // What the player prints: one line a part of the game that a person would see or hear.
-    public static class State
+    public static partial class State
     {
         public static string Text(object v)
         {
@@ -26,6 +26,9 @@ namespace Player
 
         static void Add(Dictionary<string, string> s, string key, object value) { s[key] = Text(value); }
 
+        // The quiz in the classroom: built with the classroom scenes.
+        static partial void Quiz(Dictionary<string, string> s);
+
         public static Dictionary<string, string> Take()
         {
             Dictionary<string, string> s = new Dictionary<string, string>();
@@ -37,6 +40,7 @@ namespace Player
                     Add(s, "campaign", LINKER.m._CAMPAIGN.Current_Campaign.Campaign_ID + " (" + LINKER.m._CAMPAIGN.Current_Campaign.All_Levels.Length + " levels)");
             }
             Menu(s);
+            Quiz(s);
             Sounds(s);
             if (GUI.Last_Label != null) Add(s, "label", GUI.Last_Label);
             return s;

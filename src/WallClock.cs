@@ -14,7 +14,6 @@ public class WallClock : WallOldClock
 
     public override void Stop_Tick()
     {
-        Time_Passed = 0;
         TICK = false;
         SetClockAngles();
     }

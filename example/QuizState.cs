@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Player
+{
+    public static partial class State
+    {
+        // The quiz: menu state, question, selection, answers, correct letters, clock, marks, grade.
+        static partial void Quiz(Dictionary<string, string> s)
+        {
+            GameLevel level = LINKER.m == null ? null : LINKER.m._GAMELEVEL;
+            if (level == null) return;
+            Add(s, "menu state", level.Menu_Index);
+            if (level.Answered_Questions != null && level.Answered_Questions.Count > 0)
+            {
+                Add(s, "question", level.GetCurrentQuestionIndex() + 1);
+                Add(s, "selection", level.selection);
+                Add(s, "answers", string.Join(" ", level.Answered_Questions.Select(a => a == "" ? "-" : a)));
+            }
+            CreateQuestionTexture maker = CreateQuestionTexture.m;
+            if (maker != null && maker.Current_Questions_Ready)
+                Add(s, "correct", string.Join(" ", maker.Current_Questions[1024].Take(maker.Max_Questions).Select(m => m.name.Substring(m.name.Length - 1))));
+            Classroom room = level.Current_Classroom;
+            if (room == null) return;
+            Add(s, "clock", Mathf.FloorToInt(room.Clock_Controller.GetTimePassed()) + "s");
+            Add(s, "marks", room.Mark_Boxes.Used_Marks);
+            if (room.Active_TC != null)
+                foreach (BasicTeacher t in room.Active_TC.m_Teachers)
+                    Add(s, "teacher " + t.Teacher_Name, (t.Current_Move_Point == null ? "" : t.Current_Move_Point.name) + (t.PLAYING ? " playing" : ""));
+            FinalSheet sheet = level.Player_Character == null ? null : level.Player_Character.Final_Sheet;
+            if (sheet != null)
+                Add(s, "final sheet", sheet.GradeLabel.text + " " + sheet.GradeValue.text
+                    + (sheet.Menu_Arrow.activeSelf ? " [Menu]" : "") + (sheet.PlayAgain_Arrow.activeSelf ? " [Play Again]" : ""));
+        }
+    }
+}
