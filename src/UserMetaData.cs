@@ -284,7 +284,7 @@ public class UserMetaData : SaveData {
         string level_name = current_level + "_bestleveltime";
         if(HasKey(level_name)){
             //if this was faster reset the record
-            if(time_passed < GetInt(level_name)){
+            if(time_passed < GetFloat(level_name)){
                 SetFloat(level_name, time_passed);
             }
         }
