@@ -68,7 +68,7 @@ namespace Player
                     Add(s, "block " + b.name, "level " + b.Level_Index + (blinking ? " selected" : "") + stats);
                 }
             if (MenuLevel.m != null && MenuLevel.m.GetComponentInChildren<PlayerStats>() is PlayerStats ps)
-                Add(s, "player stats", ps.level_GPA.m_TextMeshPro.text + " " + ps.total_GPA.m_TextMeshPro.text);
+                Add(s, "player stats", typeof(PlayerStats).GetFields().Select(f => f.Name + " " + ((Component)f.GetValue(ps)).GetComponent<TMPro.TextMeshPro>().text));
         }
 
         // The digit a Num0Thru9 shows.
