@@ -29,6 +29,8 @@ namespace Player
                 new Resolution { width = 2560, height = 1440, refreshRate = 60 },
             };
             Scenes.Register();
+            Waiting.Clear();
+            Engine.FrameStarting += Wake;
         }
 
         // Opens the first scene, as Unity opens scene 0 of the build.
@@ -45,6 +47,7 @@ namespace Player
             if (w.Length == 0) return true;
             try
             {
+                if (w[0] != "spawn" && w[0] != "set" && Waiting.Count > 0) { Wake(); Engine.RunFrames(1); }
                 switch (w[0])
                 {
                     case "quit": return false;
@@ -55,7 +58,7 @@ namespace Player
                     case "tap": Tap(w[1]); break;
                     case "point": Point(w.Length > 1 ? w[1] : "none"); break;
                     case "lean": Lean(Float(w[1]), Float(w[2])); break;
-                    case "swing": Swing(); break;
+                    case "swing": Swing(w.Length > 1 ? Float(w[1]) : 0f, w.Length > 2 ? Float(w[2]) : 0f); break;
                     case "key": Key(w[1]); break;
                     case "hold": Input.PressKey(KeyOf(w[1])); Engine.RunFrames(2); break;
                     case "release": Input.ReleaseKey(KeyOf(w[1])); Engine.RunFrames(2); break;
@@ -172,14 +175,25 @@ namespace Player
             Engine.RunFrames(3);
         }
 
-        // Moves the controller in an arc, as a throwing arm does, then back to rest.
-        public static void Swing()
+        // Winds the controller up, then moves it in an overhand arc with the click held, as a
+        // throwing arm does, letting go at the end; yaw and pitch (degrees, right and up) turn the
+        // throw. Then back to rest.
+        public static void Swing(float yaw = 0f, float pitch = 0f)
         {
-            for (int i = 0; i <= 6; i++)
+            Quaternion turn = Quaternion.Euler(-pitch, yaw, 0f);
+            GvrController.Orientation = turn * Quaternion.Euler(-147.5f, 0f, 0f);
+            Engine.RunFrames(12);
+            GvrController.ClickButtonDown = GvrController.ClickButton = true;
+            for (int i = 1; i <= 6; i++)
             {
-                GvrController.Orientation = Quaternion.Euler(-60f + i * 15f, 0f, 0f);
+                GvrController.Orientation = turn * Quaternion.Euler(-147.5f + i * 15f, 0f, 0f);
+                GvrController.ClickButton = i < 6;
+                GvrController.ClickButtonUp = i == 6;
                 Engine.Frame();
+                GvrController.ClickButtonDown = false;
             }
+            GvrController.ClickButtonUp = false;
+            Engine.RunFrames(3);
             GvrController.Orientation = Quaternion.identity;
         }
 
@@ -206,11 +220,11 @@ namespace Player
             Engine.Frame();
         }
 
-        // The object of that name, an active one first.
+        // The object of that name, one spawned and waiting first, then an active one.
         public static GameObject Find(string name)
         {
             GameObject[] all = Engine.Objects.Where(g => g.name == name).ToArray();
-            GameObject found = all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
+            GameObject found = all.FirstOrDefault(Waiting.Contains) ?? all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
             if (found == null) throw new HostError("no object named " + name);
             return found;
         }
@@ -223,11 +237,29 @@ namespace Player
             return t;
         }
 
-        // A developer adds an object with that script to the running scene.
+        // Spawned objects wait, inactive, while the spawn and set lines that follow build and wire
+        // them, as a developer does in the editor before play; the next frame wakes them.
+        static readonly List<GameObject> Waiting = new List<GameObject>();
+
+        static void Wake()
+        {
+            GameObject[] waking = Waiting.ToArray();
+            Waiting.Clear();
+            foreach (GameObject go in waking) if (go != null) go.SetActive(true);
+        }
+
+        // A developer adds an object with that script to the running scene (or the script to an
+        // object spawned and still waiting under that name).
         public static void Spawn(string name, string type)
         {
-            new GameObject(name).AddComponent(ScriptType(type));
-            Engine.RunFrames(1);
+            GameObject go = Waiting.FirstOrDefault(g => g != null && g.name == name);
+            if (go == null)
+            {
+                go = new GameObject(name);
+                go.SetActive(false);
+                Waiting.Add(go);
+            }
+            go.AddComponent(ScriptType(type));
         }
 
         // NAME.Type.Member: the object's component and the member's name.
@@ -236,6 +268,8 @@ namespace Player
             int last = path.LastIndexOf('.');
             int mid = last > 0 ? path.LastIndexOf('.', last - 1) : -1;
             if (mid <= 0) throw new HostError("expected NAME.Type.Member: " + path);
+            // A namespaced script (Renneren.SimpleSpin): the name ends at the first dot.
+            if (!Engine.Objects.Any(g => g.name == path.Substring(0, mid))) mid = path.IndexOf('.');
             member = path.Substring(last + 1);
             GameObject go = Find(path.Substring(0, mid));
             Component c = go.GetComponent(ScriptType(path.Substring(mid + 1, last - mid - 1)));
@@ -243,11 +277,13 @@ namespace Player
             return c;
         }
 
-        static FieldInfo Field(Component c, string name)
+        // A field, or a property as the inspector shows them (a transform's position, a renderer's materials).
+        static MemberInfo Field(Component c, string name)
         {
             for (Type t = c.GetType(); t != null; t = t.BaseType)
             {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                MemberInfo f = (MemberInfo)t.GetField(name, flags) ?? t.GetProperty(name, flags);
                 if (f != null) return f;
             }
             throw new HostError(c.GetType().Name + " has no field " + name);
@@ -255,7 +291,7 @@ namespace Player
 
         public static object Convert(string value, Type type)
         {
-            if (value.StartsWith("@"))
+            if (value.StartsWith("@") && !type.IsArray && !type.IsGenericType)
             {
                 GameObject go = Find(value.Substring(1));
                 if (type == typeof(GameObject)) return go;
@@ -263,6 +299,15 @@ namespace Player
                 return go.GetComponent(type) ?? throw new HostError(go.name + " has no " + type.Name);
             }
             if (type == typeof(string)) return value;
+            // A project asset of that name, blank placeholder art (a material with its main texture).
+            if (type == typeof(Material))
+            {
+                Material m = Art.Material(value);
+                if (m.mainTexture == null) m.mainTexture = Art.Texture(value);
+                return m;
+            }
+            if (typeof(Texture).IsAssignableFrom(type)) return Art.Texture(value);
+            if (type == typeof(Font)) return new Font { name = value, material = Art.Material(value) };
             if (type == typeof(bool)) return value == "true" || value == "1";
             if (type.IsEnum) return Enum.Parse(type, value, true);
             if (type == typeof(Vector3))
@@ -275,6 +320,11 @@ namespace Player
                 float[] v = value.Split(',').Select(Float).ToArray();
                 return new Vector2(v[0], v[1]);
             }
+            if (type == typeof(Rect))
+            {
+                float[] v = value.Split(',').Select(Float).ToArray();
+                return new Rect(v[0], v[1], v[2], v[3]);
+            }
             if (type.IsArray)
             {
                 string[] parts = value.Length == 0 ? new string[0] : value.Split(',');
@@ -282,15 +332,18 @@ namespace Player
                 for (int i = 0; i < parts.Length; i++) a.SetValue(Convert(parts[i], type.GetElementType()), i);
                 return a;
             }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                return Activator.CreateInstance(type, Convert(value, type.GetGenericArguments()[0].MakeArrayType()));
             return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
         public static void Set(string path, string value)
         {
             Component c = Target(path, out string member);
-            FieldInfo f = Field(c, member);
-            f.SetValue(f.IsStatic ? null : c, Convert(value, f.FieldType));
-            Engine.RunFrames(1);
+            MemberInfo m = Field(c, member);
+            if (m is FieldInfo f) f.SetValue(f.IsStatic ? null : c, Convert(value, f.FieldType));
+            else ((PropertyInfo)m).SetValue(c, Convert(value, ((PropertyInfo)m).PropertyType));
+            if (!Waiting.Contains(c.gameObject)) Engine.RunFrames(1);
         }
 
         public void Call(string path, string arg)
@@ -313,8 +366,9 @@ namespace Player
         public void Show(string path)
         {
             Component c = Target(path, out string member);
-            FieldInfo f = Field(c, member);
-            Out.WriteLine(path + ": " + State.Text(f.GetValue(f.IsStatic ? null : c)));
+            MemberInfo m = Field(c, member);
+            object v = m is FieldInfo f ? f.GetValue(f.IsStatic ? null : c) : ((PropertyInfo)m).GetValue(c);
+            Out.WriteLine(path + ": " + State.Text(v));
             Out.Flush();
         }
     }

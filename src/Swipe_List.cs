@@ -101,10 +101,10 @@ public class Swipe_List : MonoBehaviour {
 
 		//calculate the velocity differently because this is a moving window
 
-		float velocity = total_time_elapsed / distance_x_traveled;
+		float velocity = distance_x_traveled / total_time_elapsed;
 
-		// The value tested is elapsed time divided by x distance, so 0.5 s across 300 pixels gives
-		// about 0.0017 and fails the test against 200.
+		// The value tested is x distance divided by elapsed time, so 300 pixels in 0.5 s gives 600
+		// and passes the test against 200.
 		if(Mathf.Abs(velocity) > min_swipe_velocity) {
 			return true;
 		} else {

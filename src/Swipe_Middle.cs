@@ -1,6 +1,6 @@
 /*
- * Compares each frame's first touch with the previous frame's. Movement toward larger x sets
- * swipe_left and movement toward smaller x sets swipe_right. A slow move clears both flags, and so
+ * Compares each frame's first touch with the previous frame's. Movement toward smaller x sets
+ * swipe_left and movement toward larger x sets swipe_right. A slow move clears both flags, and so
  * does lifting every finger, while a fast move that drifts off path leaves them unchanged.
  */
 using UnityEngine;
@@ -37,22 +37,20 @@ public class Swipe_Middle : MonoBehaviour {
 			if(last_touch_position == new Vector2(-1f, -1f)) {
 				//if it equals -1, then we don't have any data to base this off yet
 				last_touch_position = current_touch_position;
-				// The time is stored only here, so in later frames the time term counts from this
-				// first sample.
 				last_timer_number = timer_start;
 			} else {
 
-				float swipe_horizontal_speed_x = (last_timer_number - timer_start) / (current_touch_position.x - last_touch_position.x);
+				float swipe_horizontal_speed_x = (current_touch_position.x - last_touch_position.x) / (last_timer_number - timer_start);
 
 				if(Mathf.Abs(swipe_horizontal_speed_x) > min_swipe_velocity) {
 
 					//if it is a nice swiping, is it holding off path?
 
-					float velocity_over_space = (last_timer_number - timer_start) / (current_touch_position.y - last_touch_position.y);
+					float velocity_over_space = (current_touch_position.y - last_touch_position.y) / (last_timer_number - timer_start);
 
 					if(Mathf.Abs(velocity_over_space) < max_swipe_off_path) {
-						swipe_left = current_touch_position.x > last_touch_position.x;
-						swipe_right = current_touch_position.x < last_touch_position.x;
+						swipe_left = current_touch_position.x < last_touch_position.x;
+						swipe_right = current_touch_position.x > last_touch_position.x;
 					}
 				} else {
 					//too slow
@@ -61,6 +59,7 @@ public class Swipe_Middle : MonoBehaviour {
 				}
 
 				last_touch_position = current_touch_position;
+				last_timer_number = timer_start;
 			}
 
 

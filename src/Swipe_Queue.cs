@@ -100,12 +100,12 @@ public class Swipe_Queue : MonoBehaviour {
 
 		//calculate the velocity differently because this is a moving window
 
-		float velocity = total_time_elapsed / distance_x_traveled;
+		float velocity = distance_x_traveled / total_time_elapsed;
 
 
 
-		// The value tested is elapsed time over x distance, so 0.5 s across 300 pixels gives about
-		// 0.0017, which is below 200.
+		// The value tested is x distance over elapsed time, so 300 pixels in 0.5 s gives 600, which
+		// is above 200.
 		if(Mathf.Abs(velocity) > min_swipe_velocity) {
 			return true;
 		} else {

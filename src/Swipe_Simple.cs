@@ -44,11 +44,11 @@ public class Swipe_Simple : MonoBehaviour {
 
 					} else {
 						//check how fast the swipe is from start to end
-						float swipe_horizontal_speed_x = (timer_end - timer_start) / (start_pos.x - end_pos.x);
+						float swipe_horizontal_speed_x = (start_pos.x - end_pos.x) / (timer_end - timer_start);
 
-						// The value tested is duration over x distance, so 0.2 s across 400 pixels
-						// gives 0.0005, which is below 200 and clears both flags. A y drift over
-						// 250 pixels skips this check and leaves the flags as they were.
+						// The value tested is x distance over duration, so 400 pixels in 0.2 s gives
+						// 2000, which is above 200. A y drift over 250 pixels skips this check and
+						// leaves the flags as they were.
 						if(Mathf.Abs(swipe_horizontal_speed_x) > min_swipe_velocity) {
 							swipe_left = start_pos.x > end_pos.x;
 							swipe_right = start_pos.x < end_pos.x;

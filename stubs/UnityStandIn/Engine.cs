@@ -32,6 +32,8 @@ namespace UnityStandIn
         public static readonly List<Exception> Errors = new List<Exception>();
         // Called with each scene name once it has been loaded.
         public static event Action<string> SceneLoaded;
+        // Called as each frame starts, before its loads and messages.
+        public static event Action FrameStarting;
         public static bool Gizmos;
 
         // Starts afresh: drops every object, scene, pending load, key and the clock.
@@ -59,6 +61,7 @@ namespace UnityStandIn
             PlayerPrefs.Reload();
             GUI.Last_Label = null;
             SceneLoaded = null;
+            FrameStarting = null;
         }
 
         public static void RegisterScene(string name, Action builder) { s_Builders[name] = builder; }
@@ -97,6 +100,7 @@ namespace UnityStandIn
 
         public static void Frame()
         {
+            FrameStarting?.Invoke();
             Time.Advance(FrameStep);
             ProcessLoads();
             foreach (MonoBehaviour mb in Live()) if (!mb.m_Started && mb.enabled)
@@ -131,6 +135,9 @@ namespace UnityStandIn
 
         // Every live object of the loaded scenes, active or not.
         public static IEnumerable<GameObject> Objects { get { return AllObjects(); } }
+
+        // The names of a script's running coroutines ("" for one not started by name).
+        public static string[] Coroutines(MonoBehaviour mb) { return mb.m_Coroutines.Where(c => !c.m_Done).Select(c => c.m_Name ?? "").ToArray(); }
 
         internal static IEnumerable<GameObject> AllObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToArray(); }
 

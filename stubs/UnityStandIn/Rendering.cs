@@ -271,6 +271,7 @@ namespace UnityEngine
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
+    [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
