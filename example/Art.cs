@@ -22,6 +22,7 @@ namespace Player
             "EraserThrow", "NedSqueak", "PaperShuffle", "PencilSelfErase", "PencilSelfScribble",
             "StartGame", "StudentAngry", "StudentAnnoyed", "StudentRaiseHand", "TeacherAngrilyAccusing",
             "TeacherFocus", "TeacherHelpingStudent", "TeacherWritingAngry",
+            "54-speech5", "55-speech6", "TeacherWritingBoard",
         };
 
         public static readonly string[] Loops = { "StudentClassChatter", "TeacherAngrilyWalking" };

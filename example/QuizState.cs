@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Player
@@ -28,10 +29,25 @@ namespace Player
             if (room.Active_TC != null)
                 foreach (BasicTeacher t in room.Active_TC.m_Teachers)
                     Add(s, "teacher " + t.Teacher_Name, (t.Current_Move_Point == null ? "" : t.Current_Move_Point.name) + (t.PLAYING ? " playing" : ""));
+            if (room.m_TeacherDiscipline != null && room.m_TeacherDiscipline.TEACHER_IS_ANGRY) Add(s, "teacher mood", "angry at " + room.Angry_At_Student_Name);
+            else if (room.m_TeacherCalm != null && room.m_TeacherCalm.CALMING_DOWN) Add(s, "teacher mood", "calming the class");
+            if (level.Player_Character != null)
+                Add(s, "erasers", level.Player_Character.Eraser_Manager.Erasers.Count(e => e.enabled)
+                    + (LINKER.m._HOLDER.Bullet_Holder.GetComponentInChildren<ShotEraser>() != null ? " (one flying)" : ""));
+            Add(s, "props hit", Object.FindObjectsOfType<RespawnEraserTriggers>().Where(p => p.TRIGGERED).Select(p => p.name));
             FinalSheet sheet = level.Player_Character == null ? null : level.Player_Character.Final_Sheet;
             if (sheet != null)
-                Add(s, "final sheet", sheet.GradeLabel.text + " " + sheet.GradeValue.text
+                Add(s, "final sheet", Regex.Replace(sheet.GradeLabel.text + " " + sheet.GradeValue.text, "<[^>]*>", "")
+                    + " time " + Shown(sheet.Minutes) + ":" + Shown(sheet.Seconds_Tens) + Shown(sheet.Seconds_Ones) + " score " + Shown(sheet.Correct) + "/10"
                     + (sheet.Menu_Arrow.activeSelf ? " [Menu]" : "") + (sheet.PlayAgain_Arrow.activeSelf ? " [Play Again]" : ""));
+            Add(s, "unlocked", LINKER.m._METADATA.GetLevelID());
+        }
+
+        // The name of the first shown child: the hand-drawn digit a group shows.
+        static string Shown(GameObject group)
+        {
+            foreach (Transform t in group.transform) if (t.gameObject.activeSelf) return t.name;
+            return "_";
         }
     }
 }

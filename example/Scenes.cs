@@ -68,6 +68,8 @@ namespace Player
             linker._UTILITY = Add<UTILITY>("UTILITY", root);
             Add<RANDOMIZER>("RANDOMIZER", root);
             Add<GameTesting>("GameTesting", root);
+            // Switched off in the scene: a developer sets RUN_CRASH_TEST and its URL, then enables it.
+            Add<CrashTest>("CrashTest", root).enabled = false;
 
             HOLDER holder = Add<HOLDER>("HOLDER", root);
             holder.Bullet_Holder = Obj("Bullet_Holder", holder.transform).transform;

@@ -48,12 +48,7 @@ public class PlayerControllerParent : MonoBehaviour
     {
         transform.position = CameraTransform.position;
 
-        if (MenuLevel.m == null)
-        {
-            return;
-        }
-
-        if (MenuLevel.m.m_ConvertInput.gw.TOUCH_DOWN && Movement_Positions.Count >= 99)
+        if (MenuLevel.m != null && MenuLevel.m.m_ConvertInput.gw.TOUCH_DOWN && Movement_Positions.Count >= 99)
         {
             Vector3 Recent_Velocity = Vector3.zero;
             float num = 0.1f;

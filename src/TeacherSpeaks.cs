@@ -299,6 +299,7 @@ public class TeacherSpeaks : MonoBehaviour
 
     public void SetAlphaTEXT(float new_alpha)
     {
+        Alpha_Value_TEXT = new_alpha;
         m_Text.color = new Color(0, 0, 0, new_alpha);
     }
     public void SetAlphaBUBBLE(float new_alpha)

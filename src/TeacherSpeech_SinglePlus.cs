@@ -85,14 +85,14 @@ public class TeacherSpeech_SinglePlus : TeacherSpeech
 		String speechPath = "Speeches/MainSpeech_" + level_id + ".txt";
 		yield return StartCoroutine(ReadFromFile.m.ReadAllLines(speechPath));
 
-		if (ReadFromFile.m.All_Lines_Result == null)
+		if (ReadFromFile.m.GetAllLinesResult() == null)
 		{
 			Debug.LogError(speechPath + " no speech found, checking fallback");
 
 			speechPath = "Speeches/Fallback/MainSpeech_" + teacher_name + ".txt";
 			yield return StartCoroutine(ReadFromFile.m.ReadAllLines(speechPath));
 
-			if (ReadFromFile.m.All_Lines_Result == null)
+			if (ReadFromFile.m.GetAllLinesResult() == null)
 			{
 				Debug.LogError(speechPath + " no speech found");
 				yield break;
@@ -146,7 +146,7 @@ public class TeacherSpeech_SinglePlus : TeacherSpeech
 									m_Teach.BeginMovement(new string[] { finder_split[2] });
 
 									CONTINUE_SPEECH = false;
-									while (CONTINUE_SPEECH)
+									while (!CONTINUE_SPEECH)
 									{
 										yield return null;
 									}
