@@ -29,6 +29,11 @@ namespace Player
             if (room.Active_TC != null)
                 foreach (BasicTeacher t in room.Active_TC.m_Teachers)
                     Add(s, "teacher " + t.Teacher_Name, (t.Current_Move_Point == null ? "" : t.Current_Move_Point.name) + (t.PLAYING ? " playing" : ""));
+            foreach (TeacherSpeaks bubble in room.Active_TC.GetComponentsInChildren<TeacherSpeaks>())
+            {
+                if (bubble.m_Text.color.a > 0f) Add(s, "speech", Regex.Replace(bubble.m_Text.text, "<[^>]*>", ""));
+                if (bubble.m_SkipToggle.activeSelf) Add(s, "skip", "allowed");
+            }
             if (room.m_TeacherDiscipline != null && room.m_TeacherDiscipline.TEACHER_IS_ANGRY) Add(s, "teacher mood", "angry at " + room.Angry_At_Student_Name);
             else if (room.m_TeacherCalm != null && room.m_TeacherCalm.CALMING_DOWN) Add(s, "teacher mood", "calming the class");
             if (level.Player_Character != null)

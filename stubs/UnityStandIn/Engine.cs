@@ -39,11 +39,9 @@ namespace UnityStandIn
         // Starts afresh: drops every object, scene, pending load, key and the clock.
         public static void Reset(int seed = 0)
         {
-            foreach (GameObject go in s_Objects)
-            {
-                go.m_Destroyed = true;
-                foreach (Component c in go.m_Components) c.m_Destroyed = true;
-            }
+            // As the application quits: every object is disabled and destroyed with its messages.
+            foreach (GameObject go in s_Objects.ToArray())
+                if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyNow(go);
             s_Objects.Clear();
             s_PendingLoads.Clear();
             s_DestroyQueue.Clear();
