@@ -22,6 +22,7 @@ namespace Player
             Engine.RegisterScene(Linker, BuildLinker);
             Engine.RegisterScene(Menu, BuildMenu);
             RegisterGameplay();
+            RegisterTutorial();
         }
 
         // Registered by the parts of the player that build the quiz scenes.

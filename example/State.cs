@@ -28,6 +28,7 @@ namespace Player
 
         // The quiz in the classroom: built with the classroom scenes.
         static partial void Quiz(Dictionary<string, string> s);
+        static partial void Tutorial(Dictionary<string, string> s);
 
         public static Dictionary<string, string> Take()
         {
@@ -41,6 +42,7 @@ namespace Player
             }
             Menu(s);
             Quiz(s);
+            Tutorial(s);
             Sounds(s);
             if (GUI.Last_Label != null) Add(s, "label", GUI.Last_Label);
             return s;
