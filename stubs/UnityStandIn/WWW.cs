@@ -17,7 +17,8 @@ namespace UnityEngine
         public bool isDone { get { return m_Task.IsCompleted; } }
         public byte[] bytes { get { m_Task.Wait(); return m_Bytes ?? new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public override bool keepWaiting { get { return !isDone; } }
+        // A frame lasts its step in real time while a request is out, as it would on a device.
+        public override bool keepWaiting { get { return !m_Task.Wait(20); } }
 
         public WWW(string url)
         {
