@@ -57,6 +57,7 @@ namespace Player
             maker.QuestionNoPic_Text = Add<TextMeshPro>("QuestionNoPic_Text", maker.transform);
             maker.Answer_Text = new[] { "A", "B", "C", "D" }.Select(n => Add<TextMeshPro>("Answer_" + n, maker.transform)).ToArray();
 
+            BuildCheatingCheck(moves.View_Managers);
             EraserAimer aimer = Add<EraserAimer>("EraserAimer", moves.View_Managers);
             ThrowEraser thrower = aimer.gameObject.AddComponent<ThrowEraser>();
             thrower.Eraser_Aimer = aimer;

@@ -28,7 +28,7 @@ namespace Player
             Add(s, "marks", room.Mark_Boxes.Used_Marks);
             if (room.Active_TC != null)
                 foreach (BasicTeacher t in room.Active_TC.m_Teachers)
-                    Add(s, "teacher " + t.Teacher_Name, (t.Current_Move_Point == null ? "" : t.Current_Move_Point.name) + (t.PLAYING ? " playing" : ""));
+                    Add(s, "teacher " + t.Teacher_Name + (room.Active_TC.m_Teachers.Length > 1 ? t.Teacher_ID.ToString() : ""), (t.Current_Move_Point == null ? "" : t.Current_Move_Point.name) + (t.PLAYING ? " playing" : ""));
             foreach (TeacherSpeaks bubble in room.Active_TC.GetComponentsInChildren<TeacherSpeaks>())
             {
                 if (bubble.m_Text.color.a > 0f) Add(s, "speech", Regex.Replace(bubble.m_Text.text, "<[^>]*>", ""));
@@ -36,6 +36,12 @@ namespace Player
             }
             if (room.m_TeacherDiscipline != null && room.m_TeacherDiscipline.TEACHER_IS_ANGRY) Add(s, "teacher mood", "angry at " + room.Angry_At_Student_Name);
             else if (room.m_TeacherCalm != null && room.m_TeacherCalm.CALMING_DOWN) Add(s, "teacher mood", "calming the class");
+            // The other students: each one's answers (the page it is on in brackets), hands up, anger.
+            Add(s, "neighbours", string.Join(" ", level.All_Other_Students.Select(d => d.name + " " + string.Concat(d.Correct_Answers_For_This_Quiz
+                .Select((a, i) => i == d.Current_Question_Index ? "[" + (a == "" ? "-" : a) + "]" : a == "" ? "-" : a)))));
+            Add(s, "hands up", level.All_Other_Students.Where(d => d.Student_Animation.m_Animator.GetBool("RaiseHand")).Select(d => d.name));
+            Add(s, "students angry", level.All_Other_Students.Where(d => !d.Student_Animation.m_Animator.GetBool("Idle")).Select(d => d.name
+                + (d.Student_Animation.m_Animator.GetBool("Snitch") ? " snitching" : d.Test_Visual_Check.RAGING ? " gloating" : "")));
             if (level.Player_Character != null)
                 Add(s, "erasers", level.Player_Character.Eraser_Manager.Erasers.Count(e => e.enabled)
                     + (LINKER.m._HOLDER.Bullet_Holder.GetComponentInChildren<ShotEraser>() != null ? " (one flying)" : ""));

@@ -41,6 +41,9 @@ namespace Player
 
             student.Student_Desk = Shape("Desk", t).gameObject;
             student.Block_Forward_Student = Obj("Block_Forward_Student", t, new Vector3(0f, 1f, 1f));
+            // Absorbs the player's view bullets aimed at the own sheet (active for the player only).
+            student.Block_Forward_Student.AddComponent<AbsorbView>();
+            student.Block_Forward_Student.AddComponent<SphereCollider>().radius = 0.1f;
             student.m_Dividers = Shape("Dividers", t).gameObject;
             student.ClassPlanner_Book = Shape("ClassPlanner_Book", t).gameObject;
             student.ClassPlanner_Book_Dividers = Shape("ClassPlanner_Book_Dividers", t).gameObject;

@@ -334,7 +334,7 @@ public class CreateQuestionTexture : MonoBehaviour
 
                         for (int new_size = 32; new_size < 2048; new_size *= 2)
                         {
-                            Current_Questions[new_size][index_of_question].name = new_size + "_" + answer_translator[correct_answer];
+                            Current_Questions[new_size][index_of_question].name = answer_translator[correct_answer];
                             Camera_ViewQuestion.targetTexture = Current_Questions[new_size][index_of_question].mainTexture as RenderTexture;
                             yield return null;
 

@@ -122,7 +122,6 @@ public class TeacherHelp_SinglePlus : TeacherHelp
 	public override IEnumerator HelpStudent()
 	{
 		DolphinStudent current_target = LINKER.m._GAMELEVEL.Current_Classroom.Current_Student_Target;
-		current_target.Student_Animation.LowerHand();
 		current_target.Student_Animation.GotHelped();
 		if (GameTesting.m.DEBUG_TEACHER_INFO)
 		{
@@ -134,6 +133,7 @@ public class TeacherHelp_SinglePlus : TeacherHelp
 		float look_modifier = CFF.m.F("ai_look_modifier^" + this.m_Teach.Teacher_Name);
 		Debug.Log("got look modifier as " + look_modifier);
 		yield return base.StartCoroutine(this.m_Teach.TurnToLookAt(look_modifier * look_dir.normalized, 2f, false));
+		current_target.Student_Animation.LowerHand();
 		if (!this.HELPING)
 		{
 			this.ArriveAtEndOfIdle();

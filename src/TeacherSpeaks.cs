@@ -174,6 +174,7 @@ public class TeacherSpeaks : MonoBehaviour
             Alpha_Value_TEXT = 0;
             SetAlphaTEXT(Alpha_Value_TEXT);
             CHANGING_TEXT = false;
+            WRITING_TEXT = false;
         }
         else
         {

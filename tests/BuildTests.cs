@@ -44,8 +44,8 @@ public class BuildTests
         Harness.Start();
         Campaign campaign = LINKER.m._CAMPAIGN.Current_Campaign;
         Assert.Equal("1", campaign.Campaign_ID);
-        Assert.Equal(6, campaign.All_Levels.Length);
-        for (int i = 0; i < 6; i++) Assert.Equal(i.ToString(), campaign.All_Levels[i].Level_ID);
+        Assert.Equal(8, campaign.All_Levels.Length);
+        for (int i = 0; i < 8; i++) Assert.Equal(i.ToString(), campaign.All_Levels[i].Level_ID);
         Assert.False(string.IsNullOrEmpty(campaign.All_Levels[1].Classroom_Name));
         Assert.Same(campaign.All_Levels[3], LINKER.m._CAMPAIGN.GetCurrentLevelAndSet(3));
         Assert.Same(campaign.All_Levels[0], LINKER.m._CAMPAIGN.GetCurrentLevelAndSet(9));

@@ -42,7 +42,7 @@ public class MenuTests
         host.Execute("state");
         string o = Harness.Output.ToString();
         Assert.Contains("scenes: [2-MENULEVEL]", o);
-        Assert.Contains("campaign: 1 (6 levels)", o);
+        Assert.Contains("campaign: 1 (8 levels)", o);
         Assert.Contains("block 0: level 0 selected", o);
         Assert.True(MenuLevel.m.READY);
         Assert.Equal(3, CFF.m.I("max_erasers"));   // the config outlived the boot scene

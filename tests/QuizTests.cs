@@ -52,7 +52,7 @@ public class QuizTests
 
     static string Digit(GameObject digits) { return digits.transform.Cast<Transform>().First(d => d.gameObject.activeSelf).name; }
 
-    static string Correct(int question) { return CreateQuestionTexture.m.Current_Questions[1024][question].name.Substring(5); }
+    static string Correct(int question) { return CreateQuestionTexture.m.Current_Questions[1024][question].name; }
 
     [Fact]
     public void AnswerPageAndHandInShowsTheGradeAndSavesTheStats()

@@ -20,7 +20,8 @@ namespace UnityEngine
     }
 
     // The current clip on any layer is "{s}Swim" while the bool isSwimming is true, for 1 s after a
-    // SetTrigger a one-shot clip named after that trigger, else "{i}Idle".
+    // SetTrigger a one-shot clip named after that trigger, else "{i}Idle{c}" (an idle in which a
+    // student can catch the player looking, as its "{c}" tail tells StudentAnimationCallbacks).
     public class Animator : Behaviour
     {
         public const float Trigger_Clip_Length = 1f;
@@ -61,7 +62,7 @@ namespace UnityEngine
             {
                 if (GetBool("isSwimming")) return "{s}Swim";
                 if (m_Trigger != null && Time.time - m_TriggerTime < Trigger_Clip_Length) return m_Trigger;
-                return "{i}Idle";
+                return "{i}Idle{c}";
             }
         }
 
