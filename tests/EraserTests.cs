@@ -23,25 +23,13 @@ public class EraserTests
         { "Lamp", "-10 10" }, { "Poster", "-115 0" }, { "Plant", "125 -10" }, { "Row2Student1", "-100 -30" },
     };
 
-    // From the calendar into level 1 until the teacher starts the quiz (clicks skip the lecture).
-    static Host ToQuiz(Host host)
-    {
-        for (int i = 0; i < 60 && !(Level != null && Level.Menu_Index == GameStates.PLAYING); i++)
-        {
-            Engine.RunSeconds(2f);
-            if (Level != null && Level.Menu_Index == GameStates.WaitForTeacher) host.Execute("click");
-        }
-        Assert.Equal(GameStates.PLAYING, Level.Menu_Index);
-        return host;
-    }
-
     // The teacher's eye on throws is off but where it is tried.
     static Host ToQuiz()
     {
         Host host = Harness.Start();
         host.Execute("tap right");
         host.Execute("click");
-        ToQuiz(host);
+        Harness.ToQuiz(host);
         host.Execute("set GameTesting.GameTesting.CAN_BE_CAUGHT_THROWING_ERASER false");
         return host;
     }
@@ -211,7 +199,7 @@ public class EraserTests
         Assert.True(Engine.RunUntil(() => Level.Player_Character.Final_Sheet != null && !Level.Player_Character.Final_Sheet.HIDE_BUTTONS, 10f));
         host.Execute("tap up");
         host.Execute("click");
-        ToQuiz(host);
+        Harness.ToQuiz(host);
         Assert.All(Object.FindObjectsOfType<RespawnEraserTriggers>(), p => Assert.False(p.TRIGGERED));
         Assert.NotNull(Prop<PhysicsCollapse>().Skeleton_Spawned);
         Assert.True(Prop<IfHitTurnOff>().Turn_This_Off.activeSelf);
@@ -225,7 +213,7 @@ public class EraserTests
         CFF.m.Write("max_erasers", 5);
         host.Execute("tap right");
         host.Execute("click");
-        ToQuiz(host);
+        Harness.ToQuiz(host);
         host.Execute("set GameTesting.GameTesting.CAN_BE_CAUGHT_THROWING_ERASER false");
         Assert.Equal(5, Erasers);
         Assert.All(Level.All_Other_Students, s => Assert.DoesNotContain(s.Eraser_Manager.Erasers, e => e.enabled));

@@ -33,4 +33,15 @@ public static class Harness
         if (toMenu) Assert.True(Engine.RunUntil(() => NewCalenderManager.m != null && MenuLevel.m.READY, 12f), "the calendar did not come up");
         return host;
     }
+
+    // From a level's load until the teacher starts the quiz: a click skips the lecture once allowed.
+    public static void ToQuiz(Host host)
+    {
+        for (int i = 0; i < 60 && !(LINKER.m._GAMELEVEL != null && LINKER.m._GAMELEVEL.Menu_Index == GameStates.PLAYING); i++)
+        {
+            Engine.RunSeconds(2f);
+            if (LINKER.m._GAMELEVEL != null && LINKER.m._GAMELEVEL.Menu_Index == GameStates.WaitForTeacher) host.Execute("click");
+        }
+        Assert.Equal(GameStates.PLAYING, LINKER.m._GAMELEVEL.Menu_Index);
+    }
 }

@@ -31,11 +31,7 @@ public class QuizRunTests
         host.Execute("click");
         Assert.True(Engine.RunUntil(() => CreateQuestionTexture.m != null, 5f));
         CreateQuestionTexture.m.Camera_ViewQuestion.gameObject.AddComponent<QuestionCamera>();
-        for (int i = 0; i < 30 && Level.Menu_Index != GameStates.PLAYING; i++)
-        {
-            Engine.RunSeconds(2f);
-            if (Level.Menu_Index == GameStates.WaitForTeacher) host.Execute("click");
-        }
+        Harness.ToQuiz(host);
         Assert.True(Engine.RunUntil(() => CreateQuestionTexture.m.Current_Questions_Ready, 20f));
         return host;
     }

@@ -16,12 +16,7 @@ public class QuizTests
         Host host = Harness.Start();
         host.Execute("tap right");
         host.Execute("click");
-        for (int i = 0; i < 60 && !(Level != null && Level.Menu_Index == GameStates.PLAYING); i++)
-        {
-            Engine.RunSeconds(2f);
-            if (Level != null && Level.Menu_Index == GameStates.WaitForTeacher) host.Execute("click");
-        }
-        Assert.Equal(GameStates.PLAYING, Level.Menu_Index);
+        Harness.ToQuiz(host);
         Assert.True(Engine.RunUntil(() => CreateQuestionTexture.m.Current_Questions_Ready && Level.Player_Character.Sheet_Renderer.DONE, 20f));
         return host;
     }
