@@ -39,6 +39,7 @@ public class ShotEraser : MonoBehaviour
             {
                 LINKER.m._GAMELEVEL.Player_Character.Eraser_Manager.GrantEraser();
             }
+            else if(Tutorial.m!=null) { Tutorial.m.Eraser_Manager.GrantEraser(); }
 			return;
 		}
 		Vertical -= Gravity;

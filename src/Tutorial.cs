@@ -304,6 +304,7 @@ public class Tutorial : MonoBehaviour
 		CAN_LEAN = false;
 		StopCoroutine("NormalControls");
 		yield return StartCoroutine(TeacherTalks("53-speech4", 53, "How...DARE...you!!!")); // "53-speech4" is being used here because it sounds angrier than the "52-speech3"!
+		GameTesting.m.CAN_BE_CAUGHT_LOOKING = true;
 		LINKER.m._CAMPAIGN.NextCampaignLevel(true);
 	}
 	private void ChangeDeskArrangements(string new_desk_arrangement){

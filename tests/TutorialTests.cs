@@ -53,8 +53,8 @@ public class TutorialTests
         Assert.True(Engine.RunUntil(() => T.HIT_ERASER_TARGET, 3f));
     }
 
-    [Fact]
-    public void TheTutorialIsPlayedThroughFromLevelZeroBackToTheCalendar()
+    // Questions 1-6 with the lean after question 3, up to the first throwing step.
+    static Host ToFirstThrow()
     {
         Host host = Enter();
         Answer(host, 1, "a");
@@ -64,6 +64,12 @@ public class TutorialTests
         Answer(host, 4, "a", "up", "left");
         Answer(host, 5, "b", "right");
         Answer(host, 6, "b");
+        return host;
+    }
+
+    static Host PlayThrough()
+    {
+        Host host = ToFirstThrow();
         Throw(host, "0 25");
         Assert.Equal(0f, typeof(WallOldClock).GetField("Time_To_Normal", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(T.Clock_Controller)); // the clock is hit
         Answer(host, 7, "c", "down", "left");
@@ -72,12 +78,44 @@ public class TutorialTests
         Lean(host);
         Assert.True(Engine.RunUntil(() => Line == "HOW...DARE...YOU!!!", 3f));
         Assert.True(Engine.RunUntil(() => Engine.LoadedScenes.SequenceEqual(new[] { Scenes.Menu }) && MenuLevel.m != null && MenuLevel.m.READY, 10f));
+        return host;
+    }
+
+    [Fact]
+    public void TheTutorialIsPlayedThroughFromLevelZeroBackToTheCalendar()
+    {
+        PlayThrough();
         Assert.Equal(1, LINKER.m._METADATA.GetLevelID());
         string printed = Harness.Output.ToString();
         Assert.Contains("tutorial: question 2: mark d", printed);
         Assert.Contains("desks: [LeftStudent TutorialQuestion4 a]", printed);
         Assert.Contains("teacher says: ", printed);
         Assert.Empty(Engine.Errors);
+    }
+
+    // A throw that misses every target gives the eraser back; the lesson waits for a hit.
+    [Fact]
+    public void AMissedThrowGivesTheEraserBack()
+    {
+        Host host = ToFirstThrow();
+        Assert.True(Engine.RunUntil(() => T.Eraser_Manager.Erasers.Any(e => e.enabled), 20f));
+        host.Execute("swing 40 0");
+        Assert.True(Engine.RunUntil(() => T.Eraser_Manager.Erasers.Any(e => e.enabled), 5f));
+        Assert.False(T.HIT_ERASER_TARGET);
+        Throw(host, "0 25");
+        Assert.True(Engine.RunUntil(() => Asking && Page == "TutorialQuestion7", 20f));
+    }
+
+    // The tutorial switches staring off for the lesson; in level 1 after it, the student in front catches it again.
+    [Fact]
+    public void AfterTheTutorialAStudentCatchesStaring()
+    {
+        Host host = PlayThrough();
+        host.Execute("point 1");
+        host.Execute("click");
+        Harness.ToQuiz(host);
+        host.Execute("lean -0.45 0");
+        Assert.True(Engine.RunUntil(() => LINKER.m._GAMELEVEL.Students["Row1Student2"].Test_Visual_Check.RAGING, 25f));
     }
 
     // The pencil stops at the sheet's edges; a click on another letter marks nothing and the
