@@ -45,6 +45,7 @@ namespace Player
             if (level.Player_Character != null)
                 Add(s, "erasers", level.Player_Character.Eraser_Manager.Erasers.Count(e => e.enabled)
                     + (LINKER.m._HOLDER.Bullet_Holder.GetComponentInChildren<ShotEraser>() != null ? " (one flying)" : ""));
+            Add(s, "trophies", Object.FindObjectsOfType<EraserTarget>().Where(e => e.collected_object != null && e.collected_object.activeSelf).Select(e => e.name));
             Add(s, "props hit", Object.FindObjectsOfType<RespawnEraserTriggers>().Where(p => p.TRIGGERED).Select(p => p.name));
             FinalSheet sheet = level.Player_Character == null ? null : level.Player_Character.Final_Sheet;
             if (sheet != null)

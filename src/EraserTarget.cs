@@ -297,6 +297,11 @@ public class EraserTarget : MonoBehaviour
 
 		WAS_HIT = true;
 
+		if( LINKER.m._GAMELEVEL != null )
+		{
+			LINKER.m._GAMELEVEL.Eraser_Target_Hit_Array[id_number] = true;
+		}
+
 		bool activate_trigger = true;
 
 		if (IS_CLOCK)

@@ -12,9 +12,12 @@ public class SetTrophyVisibility : MonoBehaviour
 
     void Start()
     {
+        Hit_Eraser_Targets = LINKER.m._METADATA.GetLevelHitObjects(LINKER.m._CAMPAIGN.GetCurrentLevelAndSet(LINKER.m.Current_Level_Index));
+
         foreach (EraserTarget eraser in Eraser_Targets)
         {
             int value = eraser.id_number;
+            eraser.SetVisibility(Hit_Eraser_Targets[value]);
         }
     }
 }

@@ -41,6 +41,7 @@ public class UserMetaData : SaveData {
         SetNumTimesCaught(current_level, LINKER.m._GAMELEVEL.Times_Caught);
         //hits on eraser targets
         SetNumLevelHits(current_level);
+        SetLevelHitObjects(LINKER.m._CAMPAIGN.GetCurrentLevelAndSet(current_level));
         //store the times students became angry
         SetLevelStudentsAngry(current_level, LINKER.m._GAMELEVEL.Angry_Dolphin_Students.Count);
 

@@ -205,6 +205,38 @@ public class EraserTests
         Assert.True(Prop<IfHitTurnOff>().Turn_This_Off.activeSelf);
     }
 
+    static void HandIn(Host host)
+    {
+        host.Execute("point MainMenu");
+        host.Execute("click");
+        Assert.True(Engine.RunUntil(() => Level.Player_Character.AreYouSure_Targets.activeSelf, 5f));
+        host.Execute("point Yes");
+        host.Execute("click");
+        host.Execute("point none");
+        Assert.True(Engine.RunUntil(() => Level.Player_Character.Final_Sheet != null && !Level.Player_Character.Final_Sheet.HIDE_BUTTONS, 10f));
+    }
+
+    // A prop hit is saved with the level: shown collected when it is played again, counted on the calendar.
+    [Fact]
+    public void AHitPropIsSavedAsATrophy()
+    {
+        Host host = ToQuiz();
+        Throw(host, "Globe");
+        HandIn(host);
+        host.Execute("tap up");
+        host.Execute("click");
+        Harness.ToQuiz(host);
+        host.Execute("state");
+        Assert.Contains("trophies: [Globe_Target]", Harness.Output.ToString());
+        HandIn(host);
+        host.Execute("tap down");
+        host.Execute("click");
+        Assert.True(Engine.RunUntil(() => MenuLevel.m != null && MenuLevel.m.READY, 15f));
+        host.Execute("state");
+        Assert.Contains("block 1: level 1 X score 00 time 0:", Harness.Output.ToString());
+        Assert.Matches("block 1: level 1 X .* erasers 1 ", Harness.Output.ToString());
+    }
+
     // The player's erasers are max_erasers of the config's; the infinite switch keeps them all.
     [Fact]
     public void ErasersComeFromTheConfigAndTheInfiniteSwitchKeepsThem()
