@@ -73,16 +73,21 @@ namespace Player
             sway.AddState("Hit", 1f);
             plant.m_Animations = new[] { sway };
 
-            // Each target its own trophy number (0 stays the students', all from one prefab) and two
-            // blank looks, collected and not, that the scene's SetTrophyVisibility switches.
+            // Each target its own trophy number (0 stays the students', all from one prefab) and its looks.
             EraserTarget[] targets = room.GetComponentsInChildren<EraserTarget>(true);
             for (int i = 0; i < targets.Length; i++)
             {
                 targets[i].id_number = i + 1;
-                targets[i].collected_object = Obj("Collected", targets[i].transform);
-                targets[i].uncollected_object = Obj("Uncollected", targets[i].transform);
+                TrophyLooks(targets[i]);
             }
             Add<SetTrophyVisibility>("Trophies", t);
+        }
+
+        // Two blank looks, collected and not, that the scene's SetTrophyVisibility switches.
+        static void TrophyLooks(EraserTarget target)
+        {
+            target.collected_object = Obj("Collected", target.transform);
+            target.uncollected_object = Obj("Uncollected", target.transform);
         }
 
         // A prop: its eraser target holding the reacting part (with a shape) and a sub-target.

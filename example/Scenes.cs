@@ -63,6 +63,7 @@ namespace Player
         static void BuildLinker()
         {
             LINKER linker = Add<LINKER>("LINKER");
+            linker.gameObject.AddComponent<DONTDESTROYONLOAD>();
             Transform root = linker.transform;
             linker._CAMPAIGN = Add<CampaignSettingsData>("CAMPAIGN", root);
             linker._DOLPHINPOOL = Add<DOLPHINPOOL>("DOLPHINPOOL", root);

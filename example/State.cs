@@ -18,6 +18,7 @@ namespace Player
                 case string s: return s;
                 case float f: return f.ToString("0.##", CultureInfo.InvariantCulture);
                 case Object o: return o == null ? "null" : o.name;
+                case QuestionData q: return q.Question_Text + " (" + string.Join(" / ", q.A_Text, q.B_Text, q.C_Text, q.D_Text) + ")";
                 case IDictionary d: return "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => Text(k) + "=" + Text(d[k]))) + "}";
                 case IEnumerable e: return "[" + string.Join(", ", e.Cast<object>().Select(Text)) + "]";
                 default: return System.Convert.ToString(v, CultureInfo.InvariantCulture);
@@ -43,6 +44,8 @@ namespace Player
             Menu(s);
             Quiz(s);
             Tutorial(s);
+            foreach (LoadQuestionsFromServer poll in Object.FindObjectsOfType<LoadQuestionsFromServer>())
+                Add(s, "server questions " + poll.name, poll.m_Questions);
             Sounds(s);
             if (GUI.Last_Label != null) Add(s, "label", GUI.Last_Label);
             return s;

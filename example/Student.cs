@@ -26,6 +26,7 @@ namespace Player
             EraserTarget target = model.AddComponent<EraserTarget>();
             target.IS_STUDENT = true;
             target.Student_Name_Source = root;
+            TrophyLooks(target);
             Collider head = Add<SphereCollider>("EraserSubTarget", model.transform, new Vector3(0f, 1.1f, 0f));
             head.gameObject.AddComponent<EraserSubTarget>();
             head.gameObject.layer = LayerMask.NameToLayer("EraserTargets");

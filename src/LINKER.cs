@@ -34,7 +34,6 @@ public class LINKER : MonoBehaviour
     void Awake()
     {
         m = this;
-        DontDestroyOnLoad(gameObject);
 
         _METADATA = new UserMetaData();
     }
