@@ -59,6 +59,6 @@ namespace Player
 
         public static RenderTexture RenderTexture(string name) { return new RenderTexture(256, 256, 16) { name = name }; }
 
-        public static Texture2D Texture(string name, int width = 64, int height = 64) { return new Texture2D(width, height) { name = name }; }
+        public static Texture2D Texture(string name) { return new Texture2D(64, 64) { name = name }; }
     }
 }

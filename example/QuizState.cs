@@ -21,7 +21,7 @@ namespace Player
             }
             CreateQuestionTexture maker = CreateQuestionTexture.m;
             if (maker != null && maker.Current_Questions_Ready)
-                Add(s, "correct", string.Join(" ", maker.Current_Questions[1024].Take(maker.Max_Questions).Select(m => m.name.Substring(m.name.Length - 1))));
+                Add(s, "correct", string.Join(" ", maker.Current_Questions[1024].Take(maker.Max_Questions).Select(m => m.name)));
             Classroom room = level.Current_Classroom;
             if (room == null) return;
             Add(s, "clock", Mathf.FloorToInt(room.Clock_Controller.GetTimePassed()) + "s");

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -13,8 +12,6 @@ namespace Player
         public const string Boot = "0-BOOT";
         public const string Linker = "1-LINKER_Cardboard";
         public const string Menu = "2-MENULEVEL";
-
-        static readonly List<System.Action> More = new List<System.Action>();
 
         public static void Register()
         {

@@ -44,7 +44,7 @@ public class QuizRunTests
         string dir = Path.Combine(Harness.Root, "Assets/StreamingAssets/Questions/History/Texts");
         Dictionary<string, string[]> files = Directory.GetFiles(dir).Select(File.ReadAllLines).ToDictionary(l => l[0]);
         List<Material> sheets = CreateQuestionTexture.m.Current_Questions[1024].Take(10).ToList();
-        List<string> letters = sheets.Select(m => m.name.Substring(m.name.Length - 1)).ToList();
+        List<string> letters = sheets.Select(m => m.name).ToList();
         List<string> asked = new List<string>();
         for (int i = 0; i < 10; i++)
         {
