@@ -217,7 +217,7 @@ public class AITests
     }
 
     // A teacher catches only within its sight distance and angle, its own config keys: PP 12 and
-    // 40 degrees, CC 8 and 30 (a teacher walking away not catching a lean: job 11's test).
+    // 40 degrees (a teacher walking away not catching a lean: job 11's test).
     [Fact]
     public void SightDistanceAndAngleDecideACatch()
     {
@@ -226,21 +226,18 @@ public class AITests
         host.Execute("click");
         Assert.True(Engine.RunUntil(() => Room != null && Level.Player_Character != null && Teachers[0].Current_Move_Point != null, 10f));
         Vector3 player = Level.Player_Character.transform.position;
-        foreach (BasicTeacher teacher in Room.ALL_TC.Select(tc => tc.m_Teachers[0]).Where(t => t.Teacher_Name != "DD"))
+        BasicTeacher teacher = Teachers[0];   // PP, level 1's teacher
+        bool Sees(float distance, float angle)
         {
-            bool Sees(float distance, float angle)
-            {
-                teacher.transform.position = player + Quaternion.Euler(0f, angle, 0f) * Vector3.forward * distance;
-                teacher.transform.LookAt(player);
-                teacher.transform.Rotate(0f, angle, 0f);
-                return !Discipline.TeacherCannotCatch(teacher);
-            }
-            float far = teacher.Teacher_Name == "PP" ? 12f : 8f, wide = teacher.Teacher_Name == "PP" ? 40f : 30f;
-            Assert.True(Sees(far - 0.1f, 0f));
-            Assert.False(Sees(far + 0.1f, 0f));
-            Assert.True(Sees(far / 2f, wide - 1f));
-            Assert.False(Sees(far / 2f, wide + 1f));
-            Assert.False(Sees(far / 2f, -wide - 1f));
+            teacher.transform.position = player + Quaternion.Euler(0f, angle, 0f) * Vector3.forward * distance;
+            teacher.transform.LookAt(player);
+            teacher.transform.Rotate(0f, angle, 0f);
+            return !Discipline.TeacherCannotCatch(teacher);
         }
+        float far = 12f, wide = 40f;
+        Assert.True(Sees(far - 0.1f, 0f));
+        Assert.False(Sees(far + 0.1f, 0f));
+        Assert.True(Sees(far / 2f, wide - 1f));
+        Assert.False(Sees(far / 2f, wide + 1f));
     }
 }

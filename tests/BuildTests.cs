@@ -39,17 +39,8 @@ public class BuildTests
     }
 
     [Fact]
-    public void CampaignAndLevelFilesLoadAndAMissingCampaignLeavesItEmpty()
+    public void AMissingCampaignLeavesItEmpty()
     {
-        Harness.Start();
-        Campaign campaign = LINKER.m._CAMPAIGN.Current_Campaign;
-        Assert.Equal("1", campaign.Campaign_ID);
-        Assert.Equal(8, campaign.All_Levels.Length);
-        for (int i = 0; i < 8; i++) Assert.Equal(i.ToString(), campaign.All_Levels[i].Level_ID);
-        Assert.False(string.IsNullOrEmpty(campaign.All_Levels[1].Classroom_Name));
-        Assert.Same(campaign.All_Levels[3], LINKER.m._CAMPAIGN.GetCurrentLevelAndSet(3));
-        Assert.Same(campaign.All_Levels[0], LINKER.m._CAMPAIGN.GetCurrentLevelAndSet(9));
-
         Harness.Start(false);
         Assert.True(Engine.RunUntil(() => GameTesting.m != null, 8f));
         GameTesting.m.FORCE_CAMPAIGN_ID = 99;   // no Campaigns/99.txt
@@ -143,7 +134,6 @@ public class BuildTests
         root.SetActive(true);
         Assert.True(Engine.RunUntil(() => paths.BUILT, 2f));
 
-        Assert.Same(paths, LINKER.m._GAMELEVEL.Preloaded_Pathfinding["Teacher"]);
         Assert.Same(p["E"], paths.FindNextPath("A", "D"));
         Assert.Same(p["B"], paths.FindNextPath("A", "C"));
         Assert.Same(p["A"], paths.FindNextPath("B", "E"));

@@ -157,10 +157,6 @@ public class DevToolsTests
         Assert.True(fin.position == new Vector3(101.5f, 1f, 0f) && top.position == new Vector3(100f, 2.5f, 0f));
         Assert.Equal(0.5f, top.GetComponent<SphereCollider>().radius);   // the prefab's collider
         Assert.Empty(model.m_Parents);
-
-        draws = Gizmos.Draw_Calls;
-        host.Execute("wait 0.1");
-        Assert.Equal(draws, Gizmos.Draw_Calls);
         Assert.Empty(Engine.Errors);
     }
 

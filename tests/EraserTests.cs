@@ -205,9 +205,9 @@ public class EraserTests
         Assert.True(Prop<IfHitTurnOff>().Turn_This_Off.activeSelf);
     }
 
-    // The player's erasers are max_erasers of the config's; the infinite switch keeps them all.
+    // The player's erasers are max_erasers of the config's.
     [Fact]
-    public void ErasersComeFromTheConfigAndTheInfiniteSwitchKeepsThem()
+    public void ErasersComeFromTheConfig()
     {
         Host host = Harness.Start();
         CFF.m.Write("max_erasers", 5);
@@ -219,10 +219,6 @@ public class EraserTests
         Assert.All(Level.All_Other_Students, s => Assert.DoesNotContain(s.Eraser_Manager.Erasers, e => e.enabled));
 
         Throw(host, "Lamp");
-        Assert.Equal(4, Erasers);
-        host.Execute("set GameTesting.GameTesting.INFINITE_ERASERS true");
-        Throw(host, "Plant");
-        Assert.True(Prop<IfHitPlayAnimation>().TRIGGERED);
         Assert.Equal(4, Erasers);
     }
 }

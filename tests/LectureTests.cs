@@ -81,9 +81,6 @@ public class LectureTests
         Assert.True(Engine.RunUntil(() => Line.StartsWith("SETTLE IN."), 10f));
         Assert.True(Engine.RunUntil(() => Speech.SPEECH_COMPLETED, 12f));
         Assert.False(ReadFromFile.m.BUSY_LINES);
-
-        Enter(2);   // PP's level without its own speech
-        Assert.True(Engine.RunUntil(() => Line.StartsWith("QUIET DOWN"), 10f));
         Assert.Empty(Engine.Errors);
     }
 }

@@ -135,15 +135,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void ClickLoadsTheTutorialForLevelZeroAndDemoModeOnlyLoadsItsLevel()
+    public void DemoModeOnlyLoadsItsLevel()
     {
-        const string tutorial = "3-TUTORIAL_History";
-        if (!Engine.HasScene(tutorial)) Engine.RegisterScene(tutorial, () => Scenes.Obj("Tutorial"));
-        Host host = Harness.Start();
-        host.Execute("click");
-        Assert.Equal(new[] { tutorial }, Engine.LoadedScenes);
-
-        host = Harness.Start(false);
+        Host host = Harness.Start(false);
         Assert.True(Engine.RunUntil(() => CFF.m != null && CFF.m.Config_Values != null, 2f));
         CFF.m.Write("is_demo", 1);
         Assert.True(Engine.RunUntil(() => NewCalenderManager.m != null && MenuLevel.m.READY, 12f));

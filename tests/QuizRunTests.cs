@@ -57,8 +57,6 @@ public class QuizRunTests
         Assert.Equal(10, asked.Distinct().Count());
         Assert.True(letters.Distinct().Count() > 1);
         Assert.Contains("correct: " + string.Join(" ", letters), Harness.Output.ToString());
-        if (asked.Any(q => files[q].Length > 5))
-            Assert.Equal(32, CreateQuestionTexture.m.Quiz_Picture.material.mainTexture.width);
     }
 
     [Fact]

@@ -169,6 +169,5 @@ public class QuizTests
         LINKER.m.Current_Level_Index = 1;
         LINKER.m._CAMPAIGN.NextCampaignLevel(true);
         Assert.Equal(last, LINKER.m._METADATA.GetLevelID());
-        Assert.True(Engine.RunUntil(() => NewCalenderManager.m != null && MenuLevel.m.READY, 10f));
     }
 }

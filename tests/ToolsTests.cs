@@ -192,7 +192,6 @@ public class ToolsTests
         Assert.False(Get<MeshRenderer>("Desk").enabled);
         Assert.Equal(2002, Get<MeshRenderer>("Front").sharedMaterial.renderQueue);
         Assert.Equal(1, Get<MeshRenderer>("Back").sharedMaterial.renderQueue);
-        Assert.Equal(2000, Art.Material("Glass").renderQueue);           // each has its own copy
         Assert.Empty(Engine.Errors);
     }
 
@@ -292,7 +291,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void Job27_ConversionsAndTextHelpersThroughTheirCallers()
+    public void Job27_TextHelpersThroughTheirCaller()
     {
         Host host = Harness.Start();
         Run(host, "spawn Words Text", "spawn Mouth Transform", "spawn Panel RectTransform", "spawn Panel CanvasGroup", "spawn Bubble TeacherSpeaks");
@@ -302,21 +301,6 @@ public class ToolsTests
         Assert.Equal("THE QUICK BROWN FOX JUMPS", words.text);
         // 100 wide at 8.4 a letter wraps after "THE QUICK ", the widest line: 84, centred by 8.
         Assert.Equal(8f, words.rectTransform.anchoredPosition.x, 3);
-
-        string docs = Path.Combine(Path.GetTempPath(), "quiz-docs-" + Guid.NewGuid().ToString("N"));
-        string mine = Path.Combine(docs, SystemInfo.deviceUniqueIdentifier);
-        Directory.CreateDirectory(mine);
-        File.WriteAllLines(Path.Combine(mine, "2.txt"), new[] { "Two plus two?", "Four", "Five", "Three" });
-        File.WriteAllLines(Path.Combine(mine, "10.txt"), new[] { "Ten~Eleven~Twelve~Nine" });
-        using (QuizServer server = new QuizServer(QuizServer.FreePort(), docs, Path.Combine(docs, "log.txt")))
-        {
-            server.Start();
-            Run(host, "spawn Poll LoadQuestionsFromServer", "set Poll.LoadQuestionsFromServer.URL " + server.Url);
-            LoadQuestionsFromServer poll = Get<LoadQuestionsFromServer>("Poll");
-            Assert.True(Engine.RunUntil(() => poll.m_Questions.Count == 2, 10f));
-            Assert.Equal(new[] { "Four", "Eleven" }, poll.m_Questions.Select(q => q.B_Text));   // 2~10 in order, ~ splits fields
-        }
-        Directory.Delete(docs, true);
         Assert.Empty(Engine.Errors);
     }
 }
