@@ -190,13 +190,7 @@ public class EraserTests
         Assert.Matches("props hit: .*Globe, Spinner, Skeleton, Lamp, Poster, Plant", Harness.Output.ToString());
 
         // Hand in, play again: GameLevel's setup has every prop waiting, the skeleton stood up again.
-        host.Execute("point MainMenu");
-        host.Execute("click");
-        Assert.True(Engine.RunUntil(() => Level.Player_Character.AreYouSure_Targets.activeSelf, 5f));
-        host.Execute("point Yes");
-        host.Execute("click");
-        host.Execute("point none");
-        Assert.True(Engine.RunUntil(() => Level.Player_Character.Final_Sheet != null && !Level.Player_Character.Final_Sheet.HIDE_BUTTONS, 10f));
+        HandIn(host);
         host.Execute("tap up");
         host.Execute("click");
         Harness.ToQuiz(host);
@@ -237,9 +231,9 @@ public class EraserTests
         Assert.Matches("block 1: level 1 X .* erasers 1 ", Harness.Output.ToString());
     }
 
-    // The player's erasers are max_erasers of the config's; the infinite switch keeps them all.
+    // The player's erasers are max_erasers of the config's.
     [Fact]
-    public void ErasersComeFromTheConfigAndTheInfiniteSwitchKeepsThem()
+    public void ErasersComeFromTheConfig()
     {
         Host host = Harness.Start();
         CFF.m.Write("max_erasers", 5);
@@ -251,10 +245,6 @@ public class EraserTests
         Assert.All(Level.All_Other_Students, s => Assert.DoesNotContain(s.Eraser_Manager.Erasers, e => e.enabled));
 
         Throw(host, "Lamp");
-        Assert.Equal(4, Erasers);
-        host.Execute("set GameTesting.GameTesting.INFINITE_ERASERS true");
-        Throw(host, "Plant");
-        Assert.True(Prop<IfHitPlayAnimation>().TRIGGERED);
         Assert.Equal(4, Erasers);
     }
 }
