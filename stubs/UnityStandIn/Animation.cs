@@ -6,17 +6,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Loop = 2, ClampForever = 8 }
 
-    public class AnimationClip : Object
-    {
-        public float length { get; set; }
-    }
+    public class AnimationClip : Object { }
 
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
     }
 
     // The current clip on any layer is "{s}Swim" while the bool isSwimming is true, for 1 s after a
@@ -27,21 +23,15 @@ namespace UnityEngine
         public const float Trigger_Clip_Length = 1f;
 
         readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> m_Ints = new Dictionary<string, int>();
         readonly Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
         string m_Trigger;
         float m_TriggerTime;
         int m_TriggerFrame = -1;
 
-        public float speed { get; set; } = 1f;
-
         public void SetBool(string name, bool value) { m_Bools[name] = value; }
         public bool GetBool(string name) { return m_Bools.TryGetValue(name, out bool v) && v; }
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { return m_Floats.TryGetValue(name, out float v) ? v : 0f; }
-        public void SetInteger(string name, int value) { m_Ints[name] = value; }
-        public int GetInteger(string name) { return m_Ints.TryGetValue(name, out int v) ? v : 0; }
+        public void SetFloat(string name, float value) { }
+        public void SetInteger(string name, int value) { }
 
         public void SetTrigger(string name)
         {
@@ -70,11 +60,9 @@ namespace UnityEngine
         {
             string n = Current_Clip_Name;
             if (!m_Clips.TryGetValue(n, out AnimationClip clip))
-                m_Clips[n] = clip = new AnimationClip { name = n, length = n == m_Trigger ? Trigger_Clip_Length : 1f };
-            return new[] { new AnimatorClipInfo { clip = clip, weight = 1f } };
+                m_Clips[n] = clip = new AnimationClip { name = n };
+            return new[] { new AnimatorClipInfo { clip = clip } };
         }
-
-        internal override void CopyFrom(Component source, Func<object, object> remap) { speed = ((Animator)source).speed; }
     }
 
     public class AnimationState
@@ -82,7 +70,6 @@ namespace UnityEngine
         float m_Time;
         float m_Since;
         bool m_Enabled;
-        float m_Speed = 1f;
 
         public string name { get; internal set; }
         public float length { get; set; }
@@ -90,17 +77,16 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public float weight { get; set; }
 
-        float Now { get { return m_Enabled ? m_Time + (Time.time - m_Since) * m_Speed : m_Time; } }
+        float Now { get { return m_Enabled ? m_Time + (Time.time - m_Since) : m_Time; } }
         void Freeze() { m_Time = Now; m_Since = Time.time; }
 
         public bool enabled { get { return m_Enabled; } set { Freeze(); m_Enabled = value; } }
-        public float speed { get { return m_Speed; } set { Freeze(); m_Speed = value; } }
         public float time { get { return Now; } set { m_Time = value; m_Since = Time.time; } }
         public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
 
         internal bool Playing
         {
-            get { return m_Enabled && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || time < length); }
+            get { return m_Enabled && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.ClampForever || time < length); }
         }
     }
 
@@ -119,10 +105,8 @@ namespace UnityEngine
             return s;
         }
 
-        public bool isPlaying { get { return m_States.Any(s => s.Playing); } }
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.Playing; }
 
-        public bool Play() { return m_States.Count > 0 && Play(m_States[0].name); }
         public bool Play(string name)
         {
             AnimationState target = this[name];
@@ -138,11 +122,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void Stop()
-        {
-            foreach (AnimationState s in m_States) { s.enabled = false; s.time = 0; }
-        }
-
         internal override void CopyFrom(Component source, Func<object, object> remap)
         {
             foreach (AnimationState s in ((Animation)source).m_States)
@@ -150,7 +129,6 @@ namespace UnityEngine
                 AnimationState n = AddState(s.name, s.length);
                 n.layer = s.layer;
                 n.wrapMode = s.wrapMode;
-                n.speed = s.speed;
             }
         }
     }

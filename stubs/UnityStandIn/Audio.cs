@@ -14,18 +14,13 @@ namespace UnityEngine
     {
         float m_Start;
         bool m_Playing;
-        bool m_Paused;
-        float m_PausedAt;
-        float m_OneShotEnd = float.NegativeInfinity;
         float? m_CreatedAt;
         bool m_AwakeDone;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
 
         // Unity starts a playOnAwake source when its object wakes; the stand-in notes the moment of a copy
         // and otherwise starts it on the first look.
@@ -35,7 +30,6 @@ namespace UnityEngine
             m_AwakeDone = true;
             if (!playOnAwake || clip == null) return;
             m_Playing = true;
-            m_Paused = false;
             m_Start = m_CreatedAt ?? Time.time;
         }
 
@@ -45,25 +39,8 @@ namespace UnityEngine
             {
                 PlayOnAwake();
                 if (!isActiveAndEnabled) return false;
-                if (Time.time < m_OneShotEnd) return true;
-                if (!m_Playing || m_Paused || clip == null) return false;
+                if (!m_Playing || clip == null) return false;
                 return loop || Time.time - m_Start < clip.length;
-            }
-        }
-
-        public float time
-        {
-            get
-            {
-                PlayOnAwake();
-                if (!m_Playing || clip == null) return 0f;
-                float t = m_Paused ? m_PausedAt : Time.time - m_Start;
-                if (loop && clip.length > 0) return t % clip.length;
-                return Mathf.Min(t, clip.length);
-            }
-            set
-            {
-                if (m_Paused) m_PausedAt = value; else m_Start = Time.time - value;
             }
         }
 
@@ -71,33 +48,12 @@ namespace UnityEngine
         {
             m_AwakeDone = true;
             m_Playing = true;
-            m_Paused = false;
             m_Start = Time.time;
         }
         public void Stop()
         {
             m_AwakeDone = true;
             m_Playing = false;
-            m_Paused = false;
-            m_OneShotEnd = float.NegativeInfinity;
-        }
-        public void Pause()
-        {
-            if (!m_Playing || m_Paused) return;
-            m_PausedAt = Time.time - m_Start;
-            m_Paused = true;
-        }
-        public void UnPause()
-        {
-            if (!m_Paused) return;
-            m_Start = Time.time - m_PausedAt;
-            m_Paused = false;
-        }
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            m_AwakeDone = true;
-            if (clip != null) m_OneShotEnd = Mathf.Max(m_OneShotEnd, Time.time + clip.length);
         }
 
         internal override void CopyFrom(Component source, Func<object, object> remap)
@@ -106,9 +62,7 @@ namespace UnityEngine
             clip = s.clip;
             loop = s.loop;
             volume = s.volume;
-            pitch = s.pitch;
             playOnAwake = s.playOnAwake;
-            spatialBlend = s.spatialBlend;
             m_CreatedAt = Time.time;
         }
     }

@@ -3,7 +3,7 @@
 using System;
 using UnityEngine;
 
-public enum GvrConnectionState { Error, Disconnected, Scanning, Connecting, Connected }
+public enum GvrConnectionState { Disconnected = 1, Connected = 4 }
 
 public static class GvrController
 {

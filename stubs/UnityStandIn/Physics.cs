@@ -14,7 +14,6 @@ namespace UnityEngine
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get; set; }
         public float radius { get; set; } = 0.5f;
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         internal float WorldRadius
         {
@@ -35,20 +34,13 @@ namespace UnityEngine
     }
 
     public class SphereCollider : Collider { }
-    public class BoxCollider : Collider { }
-    public class CapsuleCollider : Collider { }
-    public class MeshCollider : Collider
-    {
-        public bool convex { get; set; }
-    }
+    public class MeshCollider : Collider { }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
-        public void AddForce(Vector3 force) { velocity += force / mass * Time.fixedDeltaTime; }
 
         internal override void CopyFrom(Component source, Func<object, object> remap)
         {
@@ -56,23 +48,18 @@ namespace UnityEngine
             velocity = s.velocity;
             useGravity = s.useGravity;
             isKinematic = s.isKinematic;
-            mass = s.mass;
         }
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         static readonly HashSet<Tuple<Collider, Collider>> s_Touching = new HashSet<Tuple<Collider, Collider>>();
@@ -129,8 +116,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && mb.enabled && !mb.m_Destroyed) Engine.Call(mb, message, other);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
@@ -152,13 +137,9 @@ namespace UnityEngine
                 best = t;
                 found = true;
                 Vector3 p = ray.origin + d * t;
-                hitInfo = new RaycastHit { point = p, distance = t, collider = c, normal = (p - c.transform.position).normalized };
+                hitInfo = new RaycastHit { point = p, collider = c };
             }
             return found;
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out RaycastHit hit, maxDistance, layerMask);
         }
     }
 }

@@ -36,13 +36,9 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
         public float GetFloat(string name) { return m_Floats.TryGetValue(name, out float v) ? v : 0f; }
-        public void SetInt(string name, int value) { m_Floats[name] = value; }
-        public int GetInt(string name) { return (int)GetFloat(name); }
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
-        public Color GetColor(string name) { return name == "_Color" ? color : m_Colors.TryGetValue(name, out Color c) ? c : Color.clear; }
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
         public Texture GetTexture(string name) { return m_Textures.TryGetValue(name, out Texture t) ? t : null; }
-        public bool HasProperty(string name) { return m_Floats.ContainsKey(name) || m_Colors.ContainsKey(name) || m_Textures.ContainsKey(name); }
     }
 
     public class Renderer : Component
@@ -92,44 +88,22 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh { get; set; }
-        internal override void CopyFrom(Component source, Func<object, object> remap)
-        {
-            base.CopyFrom(source, remap);
-            sharedMesh = ((SkinnedMeshRenderer)source).sharedMesh;
-        }
-    }
+    public class SkinnedMeshRenderer : Renderer { }
 
-    public class MeshFilter : Component
-    {
-        public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
-        internal override void CopyFrom(Component source, Func<object, object> remap) { sharedMesh = ((MeshFilter)source).sharedMesh; }
-    }
+    public class MeshFilter : Component { }
 
     public class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public int[] triangles { get; set; } = new int[0];
         public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
     }
 
     public class LineRenderer : Renderer
     {
         Vector3[] m_Positions = { Vector3.zero, new Vector3(0, 0, 1) };
 
-        public bool useWorldSpace { get; set; } = true;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public int positionCount { get { return m_Positions.Length; } set { Array.Resize(ref m_Positions, Math.Max(0, value)); } }
-        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
         public Vector3 GetPosition(int index) { return m_Positions[index]; }
         public void SetPositions(Vector3[] positions) { Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length)); }
 
@@ -138,16 +112,10 @@ namespace UnityEngine
             base.CopyFrom(source, remap);
             LineRenderer s = (LineRenderer)source;
             m_Positions = (Vector3[])s.m_Positions.Clone();
-            useWorldSpace = s.useWorldSpace;
-            startWidth = s.startWidth;
-            endWidth = s.endWidth;
-            startColor = s.startColor;
-            endColor = s.endColor;
         }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+    public enum RenderTextureFormat { ARGB32 = 0 }
 
     public class Texture : Object
     {
@@ -162,7 +130,6 @@ namespace UnityEngine
         int m_Width, m_Height;
 
         public Texture2D(int width, int height) { Resize(width, height); }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
         public override int width { get { return m_Width; } set { } }
         public override int height { get { return m_Height; } set { } }
@@ -195,18 +162,7 @@ namespace UnityEngine
             if (colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height");
             for (int j = 0; j < blockHeight; j++) Array.Copy(colors, j * blockWidth, m_Pixels, (y + j) * m_Width + x, blockWidth);
         }
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, m_Width - 1);
-            y = Mathf.Clamp(y, 0, m_Height - 1);
-            return m_Pixels[y * m_Width + x];
-        }
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) m_Pixels[y * m_Width + x] = color;
-        }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
 
         // Reads the size from a PNG's IHDR chunk; the pixels are not decoded.
         public bool LoadImage(byte[] data)
@@ -223,10 +179,8 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
     }
 
     public class Camera : Behaviour
@@ -242,8 +196,6 @@ namespace UnityEngine
                 return all.FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")) ?? all.FirstOrDefault();
             }
         }
-
-        public void Render() { }
 
         // A plain pinhole projection onto the target texture, else the screen; z is the depth in front of the camera.
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -269,7 +221,7 @@ namespace UnityEngine
         public Material material { get; set; }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleLeft = 3, MiddleCenter = 4 }
 
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
@@ -298,15 +250,12 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static void DrawLine(Vector3 from, Vector3 to) { Draw_Calls++; }
         public static void DrawSphere(Vector3 center, float radius) { Draw_Calls++; }
-        public static void DrawWireSphere(Vector3 center, float radius) { Draw_Calls++; }
         public static void DrawCube(Vector3 center, Vector3 size) { Draw_Calls++; }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { Draw_Calls++; }
     }
 
     public class GUIStyle
     {
         public TextAnchor alignment { get; set; }
-        public int fontSize { get; set; }
     }
 
     public class GUISkin : Object

@@ -9,9 +9,6 @@ namespace UnityEngine
     public struct UILineInfo
     {
         public int startCharIdx;
-        public int height;
-        public float topY;
-        public float leading;
     }
 
     public class TextGenerator
@@ -24,15 +21,11 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
 
         internal override void CopyFrom(Component source, Func<object, object> remap)
         {
             CanvasGroup s = (CanvasGroup)source;
             alpha = s.alpha;
-            interactable = s.interactable;
-            blocksRaycasts = s.blocksRaycasts;
         }
     }
 
@@ -66,7 +59,6 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
 
         float CharWidth { get { return Char_Width_Per_Size * fontSize; } }
 
@@ -117,7 +109,7 @@ namespace UnityEngine.UI
 
         void AddLine(List<UILineInfo> lines, int start)
         {
-            lines.Add(new UILineInfo { startCharIdx = start, height = fontSize, topY = -lines.Count * fontSize });
+            lines.Add(new UILineInfo { startCharIdx = start });
         }
 
         // Unity's preferred width is the text's width without wrapping.
@@ -145,7 +137,6 @@ namespace UnityEngine.UI
             text = s.text;
             font = s.font;
             fontSize = s.fontSize;
-            alignment = s.alignment;
         }
     }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return m_Task.IsCompleted; } }
         public byte[] bytes { get { m_Task.Wait(); return m_Bytes ?? new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         // A frame lasts its step in real time while a request is out, as it would on a device.
