@@ -138,7 +138,6 @@ public class MenuTests
     public void ClickLoadsTheTutorialForLevelZeroAndDemoModeOnlyLoadsItsLevel()
     {
         const string tutorial = "3-TUTORIAL_History";
-        if (!Engine.HasScene(tutorial)) Engine.RegisterScene(tutorial, () => Scenes.Obj("Tutorial"));
         Host host = Harness.Start();
         host.Execute("click");
         Assert.Equal(new[] { tutorial }, Engine.LoadedScenes);

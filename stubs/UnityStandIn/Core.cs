@@ -12,14 +12,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public readonly Type m_Type0; public RequireComponent(Type type) { m_Type0 = type; } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum Space { World, Self }
 
@@ -27,10 +21,8 @@ namespace UnityEngine
     {
         string m_Name = "";
         internal bool m_Destroyed;
-        internal bool m_DestroyQueued;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
-        public HideFlags hideFlags { get; set; }
 
         internal virtual bool IsDestroyed { get { return m_Destroyed; } }
 
@@ -42,16 +34,10 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !(o == null); }
         public override bool Equals(object other) { return other is Object o ? this == o : (other == null && IsDestroyed); }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, null, null, parent); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, position, rotation, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, position, rotation, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, null, null, parent); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, position, rotation, null); }
@@ -64,7 +50,6 @@ namespace UnityEngine
             Engine.QueueDestroy(obj, Time.time + t);
         }
         public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -79,8 +64,6 @@ namespace UnityEngine
             return Engine.FindAll(type).ToArray();
         }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindAll(typeof(T)).Cast<T>().ToArray(); }
-        public static Object FindObjectOfType(Type type) { return Engine.FindAll(type).FirstOrDefault(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)Engine.FindAll(typeof(T)).FirstOrDefault(); }
     }
 
     public class Component : Object
@@ -94,19 +77,9 @@ namespace UnityEngine
         internal override bool IsDestroyed { get { return m_Destroyed || m_GameObject == null || m_GameObject.m_Destroyed; } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
         public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, null, options); }
 
         internal bool m_Awoken;
         internal bool m_Started;
@@ -149,18 +122,10 @@ namespace UnityEngine
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float m_Seconds;
-        public WaitForSecondsRealtime(float seconds) { m_Seconds = seconds; }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -179,9 +144,6 @@ namespace UnityEngine
     {
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
         internal readonly List<KeyValuePair<string, float>> m_Invokes = new List<KeyValuePair<string, float>>();
-        internal readonly List<Tuple<string, float, float>> m_Repeats = new List<Tuple<string, float, float>>();
-
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutineNamed(routine, null); }
 
@@ -216,27 +178,16 @@ namespace UnityEngine
         {
             foreach (Coroutine c in m_Coroutines) if (c.m_Name == methodName) c.m_Done = true;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_Coroutines) if (c.m_Stack.Contains(routine)) c.m_Done = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_Coroutines) c.m_Done = true;
         }
 
         public void Invoke(string methodName, float time) { m_Invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { m_Repeats.Add(Tuple.Create(methodName, Time.time + time, repeatRate)); }
-        public void CancelInvoke() { m_Invokes.Clear(); m_Repeats.Clear(); }
         public void CancelInvoke(string methodName)
         {
             m_Invokes.RemoveAll(p => p.Key == methodName);
-            m_Repeats.RemoveAll(p => p.Item1 == methodName);
         }
-        public bool IsInvoking(string methodName) { return m_Invokes.Any(p => p.Key == methodName) || m_Repeats.Any(p => p.Item1 == methodName); }
-
-        public static void print(object message) { Console.WriteLine(message); }
     }
 
     public sealed class GameObject : Object
@@ -285,8 +236,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool isStatic { get; set; }
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(m_Scene); } }
 
         public void SetActive(bool value)
         {
@@ -296,8 +245,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             if (value && activeInHierarchy) Engine.Activate(this);
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -334,12 +281,6 @@ namespace UnityEngine
             foreach (Component c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components) if (c.GetType().Name == type && !c.m_Destroyed) return c;
-            return null;
-        }
-        public T[] GetComponents<T>() { return m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -355,18 +296,7 @@ namespace UnityEngine
             foreach (Component c in t.m_GameObject.m_Components) if (c is T x && !c.m_Destroyed) list.Add(x);
             foreach (Transform child in t.m_Children.ToArray()) Collect(child, includeInactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                T x = t.m_GameObject.GetComponent<T>();
-                if (x != null) return x;
-            }
-            return default(T);
-        }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
@@ -384,34 +314,7 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Console.Error.WriteLine("SendMessage " + methodName + " has no receiver on " + name);
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in m_Transform.AllInHierarchy()) t.m_GameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
-
-        public static GameObject Find(string name)
-        {
-            return Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            go.AddComponent<SphereCollider>();
-            return go;
-        }
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     // Unity's serializer, as it fills a scene object's fields: a null public or [SerializeField]
     // string becomes "", an array or List<T> becomes empty, a [Serializable] class gets an instance

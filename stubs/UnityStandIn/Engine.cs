@@ -30,8 +30,6 @@ namespace UnityStandIn
 
         // Exceptions thrown by scripts, logged as Unity's console would and kept for the host.
         public static readonly List<Exception> Errors = new List<Exception>();
-        // Called with each scene name once it has been loaded.
-        public static event Action<string> SceneLoaded;
         // Called as each frame starts, before its loads and messages.
         public static event Action FrameStarting;
         public static bool Gizmos;
@@ -58,12 +56,10 @@ namespace UnityStandIn
             Physics.Clear();
             PlayerPrefs.Reload();
             GUI.Last_Label = null;
-            SceneLoaded = null;
             FrameStarting = null;
         }
 
         public static void RegisterScene(string name, Action builder) { s_Builders[name] = builder; }
-        public static bool HasScene(string name) { return s_Builders.ContainsKey(name); }
         public static IEnumerable<string> LoadedScenes { get { return s_LoadedScenes.Select(s => s.Item2); } }
 
         // Creates a prefab: an object outside every scene that receives no messages until copied.
@@ -313,13 +309,6 @@ namespace UnityStandIn
                     mb.m_Invokes.Remove(inv);
                     Call(mb, inv.Key);
                 }
-                for (int i = 0; i < mb.m_Repeats.Count; i++)
-                {
-                    Tuple<string, float, float> r = mb.m_Repeats[i];
-                    if (r.Item2 > Time.time + 1e-4f) continue;
-                    mb.m_Repeats[i] = Tuple.Create(r.Item1, r.Item2 + Mathf.Max(r.Item3, FrameStep), r.Item3);
-                    Call(mb, r.Item1);
-                }
             }
         }
 
@@ -340,7 +329,7 @@ namespace UnityStandIn
         {
             object w = c.m_Wait;
             if (c.m_YieldFrame == Time.frameCount && !c.m_EndOfFrame) return false;
-            if (w is WaitForSeconds || w is WaitForSecondsRealtime) return Time.time + 1e-4f >= c.m_WaitUntil;
+            if (w is WaitForSeconds) return Time.time + 1e-4f >= c.m_WaitUntil;
             if (w is Coroutine other) return other.m_Done;
             if (w is AsyncOperation op) return op.isDone;
             return true;
@@ -376,7 +365,6 @@ namespace UnityStandIn
                 if (y is Coroutine other && other.m_Done) continue;
                 if (y is AsyncOperation op && op.isDone) continue;
                 if (y is WaitForSeconds ws) c.m_WaitUntil = Time.time + ws.m_Seconds;
-                if (y is WaitForSecondsRealtime wr) c.m_WaitUntil = Time.time + wr.m_Seconds;
                 c.m_EndOfFrame = y is WaitForEndOfFrame;
                 c.m_Wait = y;
                 break;
@@ -420,7 +408,6 @@ namespace UnityStandIn
                     EndDefer();
                 }
                 load.Item3.isDone = true;
-                SceneLoaded?.Invoke(load.Item1);
             }
         }
     }
