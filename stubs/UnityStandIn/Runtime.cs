@@ -13,17 +13,12 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime { get; set; } = Engine.FrameStep;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = unscaledTime = 0f;
+            time = deltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }
@@ -31,8 +26,6 @@ namespace UnityEngine
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
-            unscaledTime += step;
             deltaTime = step * timeScale;
             time += deltaTime;
         }
@@ -46,25 +39,6 @@ namespace UnityEngine
         public static float value { get { return (float)s_Random.NextDouble(); } }
         public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                Vector3 v;
-                do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
-        public static Vector3 onUnitSphere { get { Vector3 v; do v = insideUnitSphere; while (v.sqrMagnitude < 1e-6f); return v.normalized; } }
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
     }
 
     public enum KeyCode
@@ -81,38 +55,22 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         static readonly List<Touch> s_Touches = new List<Touch>();
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(Parse(name)); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static float GetAxis(string axisName) { return s_Axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetButton(string name) { return GetAxis(name) != 0f; }
+        public static float GetAxis(string axisName) { return 0f; }
         public static int touchCount { get { return s_Touches.Count; } }
         public static Touch[] touches { get { return s_Touches.ToArray(); } }
-        public static Touch GetTouch(int index) { return s_Touches[index]; }
-        public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
 
         // Key names as Unity's string overloads take them ("space", "f", "left shift", "[").
         public static KeyCode Parse(string name)
@@ -134,27 +92,24 @@ namespace UnityEngine
             return Enum.TryParse(name, true, out KeyCode k) ? k : KeyCode.None;
         }
 
-        // Host side: a key goes down (held until released), an axis is set, a touch is reported.
+        // Host side: a key goes down (held until released), a touch is reported.
         public static void PressKey(KeyCode key) { if (s_Held.Add(key)) s_Down.Add(key); }
-        public static void ReleaseKey(KeyCode key) { if (s_Held.Remove(key)) s_Up.Add(key); }
-        public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
+        public static void ReleaseKey(KeyCode key) { s_Held.Remove(key); }
         public static void SetTouch(Vector2 position, TouchPhase phase)
         {
-            Vector2 last = s_Touches.Count > 0 ? s_Touches[0].position : position;
             s_Touches.Clear();
-            s_Touches.Add(new Touch { fingerId = 0, position = position, deltaPosition = position - last, phase = phase, tapCount = 1 });
+            s_Touches.Add(new Touch { position = position, phase = phase });
         }
 
         internal static void EndFrame()
         {
             s_Down.Clear();
-            s_Up.Clear();
             if (s_Touches.Count > 0)
             {
                 Touch t = s_Touches[0];
                 s_Touches.Clear();
                 if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
-                    s_Touches.Add(new Touch { fingerId = 0, position = t.position, phase = TouchPhase.Stationary, tapCount = 1 });
+                    s_Touches.Add(new Touch { position = t.position, phase = TouchPhase.Stationary });
             }
         }
 
@@ -162,8 +117,6 @@ namespace UnityEngine
         {
             s_Held.Clear();
             s_Down.Clear();
-            s_Up.Clear();
-            s_Axes.Clear();
             s_Touches.Clear();
         }
     }
@@ -241,23 +194,13 @@ namespace UnityEngine
         }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
     }
-
-    public enum RuntimePlatform { LinuxPlayer, Android }
 
     public static class Application
     {
         public static string dataPath { get { return Path.Combine(Directory.GetCurrentDirectory(), "Assets"); } }
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-        public static string persistentDataPath { get { return Path.Combine(dataPath, "Persistent"); } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static int targetFrameRate { get; set; }
-        public static bool Quit_Requested { get; private set; }
-        public static void Quit() { Quit_Requested = true; }
     }
 
     public struct Resolution
@@ -274,8 +217,6 @@ namespace UnityEngine
         public static Resolution[] resolutions { get; set; } = new Resolution[0];
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static bool fullScreen { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
     public static class SystemInfo
@@ -285,10 +226,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool Break_Requested;
-        public static void Break() { Break_Requested = true; }
-        public static void Log(object message) { }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
+        public static void Break() { }
     }
 
     public struct LayerMask
@@ -304,8 +242,6 @@ namespace UnityEngine
             s_Names.Add(layerName);
             return s_Names.Count - 1;
         }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] : ""; }
-        public static int GetMask(params string[] names) { return names.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
     }
 }
 
@@ -313,21 +249,9 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public struct Scene
-    {
-        readonly int m_Handle;
-        internal Scene(int handle) { m_Handle = handle; }
-        public string name { get { foreach (var s in Engine.s_LoadedScenes) if (s.Item1 == m_Handle) return s.Item2; return ""; } }
-        public bool isLoaded { get { foreach (var s in Engine.s_LoadedScenes) if (s.Item1 == m_Handle) return true; return false; } }
-        public int handle { get { return m_Handle; } }
-    }
-
     public static class SceneManager
     {
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.QueueLoad(sceneName, mode); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Engine.QueueLoad(sceneName, mode); }
-        public static Scene GetActiveScene() { return new Scene(Engine.CurrentScene); }
-        public static int sceneCount { get { return Engine.s_LoadedScenes.Count; } }
     }
 }
