@@ -1,18 +1,11 @@
 // Stand-in for the quiz web server (getnums.php, getdoc.php, crashlog.php), which can't be had here.
-// Serves http://127.0.0.1:PORT/ only; nothing is canned, everything comes from the files it is given:
+// Its documents folder is laid out as:
 //   <docs>/<id>/<num>.txt  one folder per user id (the game sends SystemInfo.deviceUniqueIdentifier),
 //                          one file per document, <num> a plain non-negative integer ("7", not "07").
 //                          A document's fields are the file's non-blank lines, in order; a '~' inside a
 //                          line splits it in the game. LoadQuestionsFromServer skips documents with
 //                          fewer than 4 fields, reads fields 0..3, and with exactly 5 fields fetches the
 //                          same getdoc URL again as its picture bytes.
-//   GET /getnums.php?id=ID              -> the id's document numbers, ascending, '~'-joined ("" if none)
-//   GET /getdoc.php?id=ID&num=N         -> that document's fields '~'-joined; 404 if missing
-//   GET /crashlog.php?guid=G&message=M  -> appends "G<TAB>M" to the log (M decoded, '+' = space, its line
-//                                          breaks written as \n) and answers "OK"
-//   anything else                       -> 404
-// Run: dotnet run --project stubs/QuizServer -- --port 8765 --docs <folder> --log <file>   (Ctrl+C stops)
-// In-process: var s = new QuizServer(QuizServer.FreePort(), docs, log); s.Start(); ... s.Url ...; s.Stop();
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -80,37 +73,29 @@ public class QuizServer : IDisposable
             string[] kv = pair.Split('=', 2);
             args.TryAdd(Decode(kv[0]), kv.Length > 1 ? Decode(kv[1]) : "");
         }
-        string id = Arg(args, "id"), dir = id.Length == 0 || id == "." || id == ".." || id.IndexOfAny(new[] { '/', '\\', '\0' }) >= 0
-            ? null : Path.Combine(m_Docs, id);          // no id may reach outside the docs folder
+        string dir = Path.Combine(m_Docs, Arg(args, "id"));
         int status = 404; string body = "";
-        try
+        if (path == "/getnums.php")
         {
-            if (ctx.Request.HttpMethod != "GET") { }
-            else if (path == "/getnums.php")
+            status = 200;
+            if (Directory.Exists(dir))
+                body = string.Join("~", Directory.GetFiles(dir, "*.txt").Select(f => int.Parse(Path.GetFileNameWithoutExtension(f))).OrderBy(n => n));
+        }
+        else if (path == "/getdoc.php")
+        {
+            string file = Path.Combine(dir, Arg(args, "num") + ".txt");
+            if (File.Exists(file))
             {
                 status = 200;
-                if (dir != null && Directory.Exists(dir))
-                    body = string.Join("~", Directory.GetFiles(dir, "*.txt").Select(f => Num(Path.GetFileNameWithoutExtension(f)))
-                                                   .Where(n => n >= 0).OrderBy(n => n));
-            }
-            else if (path == "/getdoc.php")
-            {
-                int num = Num(Arg(args, "num"));
-                string file = dir == null || num < 0 ? null : Path.Combine(dir, num.ToString(CultureInfo.InvariantCulture) + ".txt");
-                if (file != null && File.Exists(file))
-                {
-                    status = 200;
-                    body = string.Join("~", File.ReadAllLines(file, Encoding.UTF8).Where(l => !string.IsNullOrWhiteSpace(l)));
-                }
-            }
-            else if (path == "/crashlog.php")
-            {
-                string line = Arg(args, "guid") + "\t" + Arg(args, "message").Replace("\r\n", "\n").Replace('\r', '\n').Replace("\n", "\\n");
-                lock (m_LogLock) File.AppendAllText(m_Log, line + "\n", new UTF8Encoding(false));
-                status = 200; body = "OK";
+                body = string.Join("~", File.ReadAllLines(file, Encoding.UTF8).Where(l => !string.IsNullOrWhiteSpace(l)));
             }
         }
-        catch (IOException) { status = 500; body = ""; }
+        else if (path == "/crashlog.php")
+        {
+            string line = Arg(args, "guid") + "\t" + Arg(args, "message").Replace("\r\n", "\n").Replace('\r', '\n').Replace("\n", "\\n");
+            lock (m_LogLock) File.AppendAllText(m_Log, line + "\n", new UTF8Encoding(false));
+            status = 200; body = "OK";
+        }
         Console.WriteLine(ctx.Request.HttpMethod + " " + raw + " -> " + status);
         try
         {
@@ -126,13 +111,6 @@ public class QuizServer : IDisposable
 
     static string Decode(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
     static string Arg(Dictionary<string, string> args, string key) { string v; return args.TryGetValue(key, out v) ? v : ""; }
-
-    // A document number in its one plain spelling ("7", not "07", "+7" or "-7"), else -1.
-    static int Num(string s)
-    {
-        int n;
-        return int.TryParse(s, NumberStyles.None, CultureInfo.InvariantCulture, out n) && n.ToString(CultureInfo.InvariantCulture) == s ? n : -1;
-    }
 
     public static int Main(string[] argv)
     {
