@@ -74,7 +74,7 @@ namespace Player
             plant.m_Animations = new[] { sway };
 
             // Each target its own trophy number (0 stays the students', all from one prefab) and its looks.
-            EraserTarget[] targets = room.GetComponentsInChildren<EraserTarget>(true);
+            EraserTarget[] targets = room.GetComponentsInChildren<EraserTarget>();
             for (int i = 0; i < targets.Length; i++)
             {
                 targets[i].id_number = i + 1;
