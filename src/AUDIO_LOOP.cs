@@ -24,6 +24,7 @@ public class AUDIO_LOOP : MonoBehaviour
         {
             if (a.Audio_Loop.name == audio_loop_name)
             {
+                a.INCREASE = true;
                 return;
             }
         }

@@ -103,5 +103,10 @@ public class QuizRunTests
         Assert.InRange(chatter.volume, 0.1f, 0.7f);
         host.Execute("wait 0.5");
         Assert.Empty(loops.Cast<Transform>());
+
+        // Started again while still fading out, the loop fades back in and stays.
+        foreach (string l in new[] { "StartAudioLoop", "wait 0.5", "StopAudioLoop", "wait 0.1", "StartAudioLoop", "wait 1" })
+            host.Execute(l.StartsWith("wait") ? l : "call AUDIO_LOOP.AUDIO_LOOP." + l + " StudentClassChatter");
+        Assert.Equal(1f, Assert.Single(loops.Cast<Transform>()).GetComponent<AudioSource>().volume);
     }
 }
