@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -45,9 +46,9 @@ public class CFF : MonoBehaviour
             {
                 // Only the first two pieces are used, so "speed:1.5" stores key "speed" with value
                 // "1.5" and any text after a second ':' is dropped. The first occurrence of a key
-                // wins.
+                // wins; a line without a ':' is skipped.
                 string[] parsed_cells = line.Split(':');
-                if (!string.IsNullOrEmpty(parsed_cells[0]) && !Config_Values.ContainsKey(parsed_cells[0]))
+                if (parsed_cells.Length > 1 && !string.IsNullOrEmpty(parsed_cells[0]) && !Config_Values.ContainsKey(parsed_cells[0]))
                 {
                     Config_Values.Add(parsed_cells[0], parsed_cells[1]);
                 }
@@ -76,7 +77,7 @@ public class CFF : MonoBehaviour
     }
     public bool Write(string name, float value)
     {
-        return Write(name, value.ToString());
+        return Write(name, value.ToString(CultureInfo.InvariantCulture));
     }
     public bool Write(string name, string value)
     {
@@ -103,15 +104,15 @@ public class CFF : MonoBehaviour
         
     }
     /// <summary>
-    /// Follows the same fallback for floats, and parsing uses the current culture's decimal
-    /// separator.
+    /// Follows the same fallback for floats, and parsing always takes '.' as the decimal separator,
+    /// as the config file writes it, whatever the device's culture.
     /// </summary>
     public float F(string name)
     {
         float ret_val = 0f;
         if (Config_Values.ContainsKey(name))
         {
-            float.TryParse(Config_Values[name], out ret_val);
+            float.TryParse(Config_Values[name], NumberStyles.Float, CultureInfo.InvariantCulture, out ret_val);
         }
         else
         {
