@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class UTILITY : MonoBehaviour {
 
@@ -40,10 +41,10 @@ public class UTILITY : MonoBehaviour {
 
         if (number == 0) { return 0; }
 
-        float start             = 0;
+        float start             = 0.1f;
 
         while (start * start <= number) {
-            start += 0.1f;
+            start *= 2f;
 
         }
 
@@ -119,17 +120,17 @@ public class UTILITY : MonoBehaviour {
         }
 
         float x;
-        bool success                = float.TryParse(input_values[0], out x);
+        bool success                = float.TryParse(input_values[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
         if (success == false) {
             x                       = 0;
         }
         float y;
-        success                     = float.TryParse(input_values[1], out y);
+        success                     = float.TryParse(input_values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
         if (success == false) {
             y                       = 0;
         }
         float z;
-        success                     = float.TryParse(input_values[2], out z);
+        success                     = float.TryParse(input_values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out z);
         if (success == false) {
             z                       = 0;
         }
@@ -138,7 +139,7 @@ public class UTILITY : MonoBehaviour {
     }
 
     public string VECTOR3_TO_STRING(Vector3 vector3) {
-        return ("(" + vector3.x + VECTORDIVIDER + vector3.y + VECTORDIVIDER + vector3.z + ")");
+        return ("(" + vector3.x.ToString(CultureInfo.InvariantCulture) + VECTORDIVIDER + vector3.y.ToString(CultureInfo.InvariantCulture) + VECTORDIVIDER + vector3.z.ToString(CultureInfo.InvariantCulture) + ")");
     }
 
     public Vector3[] STRING_TO_VECTOR3_ARRAY(string input) {
@@ -164,12 +165,12 @@ public class UTILITY : MonoBehaviour {
         }
 
         float x;
-        bool success                = float.TryParse(input_values[0], out x);
+        bool success                = float.TryParse(input_values[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
         if (success == false) {
             x                       = 0;
         }
         float y;
-        success                     = float.TryParse(input_values[1], out y);
+        success                     = float.TryParse(input_values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
         if (success == false) {
             y                       = 0;
         }
@@ -179,7 +180,7 @@ public class UTILITY : MonoBehaviour {
     }
 
     public string VECTOR2_TO_STRING(Vector2 vector2) {
-        return (vector2.x + VECTORDIVIDER + vector2.y);
+        return (vector2.x.ToString(CultureInfo.InvariantCulture) + VECTORDIVIDER + vector2.y.ToString(CultureInfo.InvariantCulture));
     }
 
     public int[] STRING_TO_INT_ARRAY(string str) {
@@ -237,6 +238,7 @@ public class UTILITY : MonoBehaviour {
     }
 
     public string[] STRING_TO_STRING_ARRAY(string str) {
+        if (str.Length < 1) { return new string[0]; }              //No Values for an empty string
         string[] string_values     = str.Split(ARRAYDIVIDER[0]);
         return string_values;
     }
@@ -262,22 +264,22 @@ public class UTILITY : MonoBehaviour {
         }
 
         float x;
-        bool success                = float.TryParse(input_values[0], out x);
+        bool success                = float.TryParse(input_values[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
         if (success == false) {
             x                       = 0;
         }
         float y;
-        success                     = float.TryParse(input_values[1], out y);
+        success                     = float.TryParse(input_values[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
         if (success == false) {
             y                       = 0;
         }
         float width;
-        success = float.TryParse(input_values[2], out width);
+        success = float.TryParse(input_values[2], NumberStyles.Float, CultureInfo.InvariantCulture, out width);
         if (success == false) {
             width = 0;
         }
         float height;
-        success                     = float.TryParse(input_values[3], out height);
+        success                     = float.TryParse(input_values[3], NumberStyles.Float, CultureInfo.InvariantCulture, out height);
         if (success == false) {
             height                  = 0;
         }
@@ -286,7 +288,7 @@ public class UTILITY : MonoBehaviour {
     }
 
     public string RECT_TO_STRING(Rect rect) {
-        return (rect.x + VECTORDIVIDER + rect.y + VECTORDIVIDER + rect.width + VECTORDIVIDER + rect.height);
+        return (rect.x.ToString(CultureInfo.InvariantCulture) + VECTORDIVIDER + rect.y.ToString(CultureInfo.InvariantCulture) + VECTORDIVIDER + rect.width.ToString(CultureInfo.InvariantCulture) + VECTORDIVIDER + rect.height.ToString(CultureInfo.InvariantCulture));
     }
 
 /*** Utility ***/
