@@ -199,11 +199,12 @@ public class CampaignSettingsData : MonoBehaviour
     public IEnumerator LoadLevelData(string level_id)
     {
         Level Level_Data = new Level();
+        Set_Level_Field_Infos = new List<string>(Level_Field_Infos.Keys);
 
         string level_file_path = "Levels/" + level_id + ".txt";
         yield return StartCoroutine(ReadFromFile.m.ReadAllLines(level_file_path));
 
-        if (ReadFromFile.m.All_Lines_Result == null)
+        if (ReadFromFile.m.GetAllLinesResult() == null)
         {
             Debug.LogError(level_file_path + " no level options found");
         }
@@ -239,8 +240,8 @@ public class CampaignSettingsData : MonoBehaviour
             {
                 Debug.LogError("Field missing from level " + s + " : " + level_id);
             }
-
-            Current_Campaign.AddLevel(Level_Data);
         }
+
+        Current_Campaign.AddLevel(Level_Data);
     }
 }
