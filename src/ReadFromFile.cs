@@ -51,12 +51,14 @@ public class ReadFromFile : MonoBehaviour
 
             if (!string.IsNullOrEmpty(www.error))
             {
+                www.Dispose();
                 yield break;
             }
 
             // Splits on CR and LF and drops empty entries, so blank lines vanish and "a\r\n\r\nb"
             // yields two lines.
             All_Lines_Result = www.text.Split(new char[] { System.Environment.NewLine[0], '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            www.Dispose();
         }
         else
         {
@@ -100,10 +102,12 @@ public class ReadFromFile : MonoBehaviour
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.Log(www.error);
+                www.Dispose();
                 yield break;
             }
 
             All_Bytes_Result = www.bytes;
+            www.Dispose();
         }
         else
         {
