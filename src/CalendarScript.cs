@@ -134,7 +134,7 @@ public class NewCalenderManager : MonoBehaviour {
 	void Start () {
 		IS_DEMO = CFF.m.I("is_demo")==1;
 		// Hides every month page so that only the ones DrawBothMonths turns on are visible.
-		for(int ctr=0; ctr<Max_Possible_Month; ctr++){
+		for(int ctr=0; ctr<=Max_Possible_Month; ctr++){
 			Pages_Right[ctr].gameObject.SetActive(false);
 			Pages_Left[ctr].gameObject.SetActive(false);
 		}
