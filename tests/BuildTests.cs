@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Threading.Tasks;
 using Player;
 using UnityEngine;
 using UnityStandIn;
@@ -9,6 +11,15 @@ using Xunit;
 // conversions, MonteCarlo selection and the pathfinding preload.
 public class BuildTests
 {
+    // Decimals written "1,5" and thousands "1.000", as on many devices.
+    static CultureInfo Comma()
+    {
+        CultureInfo c = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        c.NumberFormat.NumberDecimalSeparator = ",";
+        c.NumberFormat.NumberGroupSeparator = ".";
+        return c;
+    }
+
     [Fact]
     public void SavedStatsKeepTheBestAndSurviveARestart()
     {
@@ -50,13 +61,38 @@ public class BuildTests
     }
 
     [Fact]
+    public void AMissingLevelFileLeavesTheLaterLevelsInTheirSlots()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "quiz-levels-" + System.Guid.NewGuid().ToString("N"));
+        string data = Path.Combine(dir, "Assets", "StreamingAssets"), real = Path.Combine(Harness.Root, "Assets", "StreamingAssets");
+        Directory.CreateDirectory(Path.Combine(data, "Levels"));
+        Directory.CreateDirectory(Path.Combine(data, "Campaigns"));
+        File.Copy(Path.Combine(real, "config.txt"), Path.Combine(data, "config.txt"));
+        foreach (string id in new[] { "0", "2" }) File.Copy(Path.Combine(real, "Levels", id + ".txt"), Path.Combine(data, "Levels", id + ".txt"));
+        File.WriteAllLines(Path.Combine(data, "Campaigns", "1.txt"), new[] { "Campaign_ID:1", "Levels:0,9,2" });   // no Levels/9.txt
+        System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(dir, "prefs.txt"));
+        Directory.SetCurrentDirectory(Harness.Root);
+        Host host = new Host(1, new StringWriter());
+        Directory.SetCurrentDirectory(dir);
+        try
+        {
+            host.Boot();
+            Assert.True(Engine.RunUntil(() => LINKER.m != null && LINKER.m._CAMPAIGN.Current_Campaign.All_Levels != null && !LINKER.m._CAMPAIGN.BUSY, 10f));
+            Level[] levels = LINKER.m._CAMPAIGN.Current_Campaign.All_Levels;
+            Assert.Equal(new[] { "0", null, "2" }, System.Array.ConvertAll(levels, l => l.Level_ID));
+        }
+        finally { Directory.SetCurrentDirectory(Harness.Root); Directory.Delete(dir, true); }
+    }
+
+    [Fact]
     public void ConfigFirstKeyWinsMissingKeyIsZeroAndWritesReadBack()
     {
         string dir = Path.Combine(Path.GetTempPath(), "quiz-config-" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(dir, "Assets", "StreamingAssets"));
         File.WriteAllLines(Path.Combine(dir, "Assets", "StreamingAssets", "config.txt"),
-            new[] { "max_erasers:3", "max_erasers:9", "swim_height:1.5" });
+            new[] { "max_erasers:3", "max_erasers:9", "a line without a colon", "swim_height:1.5" });
         Host host = new Host(1, new StringWriter());
+        CultureInfo culture = CultureInfo.CurrentCulture;
         Directory.SetCurrentDirectory(dir);
         try
         {
@@ -70,8 +106,12 @@ public class BuildTests
             CFF.m.Write("mouse_sensitivity", 2.5f);
             Assert.Equal(5, CFF.m.I("max_erasers"));
             Assert.Equal(2.5f, CFF.m.F("mouse_sensitivity"));
+            CultureInfo.CurrentCulture = Comma();   // a device writing "1,5"
+            Assert.Equal(1.5f, CFF.m.F("swim_height"));
+            CFF.m.Write("mouse_sensitivity", 0.5f);
+            Assert.Equal(0.5f, CFF.m.F("mouse_sensitivity"));
         }
-        finally { Directory.SetCurrentDirectory(Harness.Root); }
+        finally { Directory.SetCurrentDirectory(Harness.Root); CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
@@ -92,6 +132,18 @@ public class BuildTests
         Assert.Empty(u.STRING_TO_INT_ARRAY("1~x~3"));
         Assert.Empty(u.STRING_TO_FLOAT_ARRAY("1.5~?"));
         Assert.Equal(new Rect(1, 2, 3, 4), u.STRING_TO_RECT(u.RECT_TO_STRING(new Rect(1, 2, 3, 4))));
+
+        Task<float> root = Task.Run(() => u.SquareRootFloat(1e13f));   // past where +0.1 stops counting
+        Assert.True(root.Wait(2000), "SquareRootFloat did not return");
+        Assert.Equal(3162277.66f, root.Result, 0);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = Comma();
+        try
+        {
+            Assert.Equal(v, u.STRING_TO_VECTOR3(u.VECTOR3_TO_STRING(v)));
+            Assert.Equal(new Rect(0.5f, 2, 3.25f, 4), u.STRING_TO_RECT(u.RECT_TO_STRING(new Rect(0.5f, 2, 3.25f, 4))));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]
