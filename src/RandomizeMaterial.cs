@@ -13,11 +13,14 @@ public class RandomizeMaterial : MonoBehaviour
 	{
 		List<int> possibleify = new List<int>();
 
-		for (int i = 0; i < Render_Targets.Length; i++)
+		for (int i = 0; i < Materials.Length; i++)
 			possibleify.Add(i);
 		
 		foreach (MeshRenderer r in Render_Targets)
 		{
+			if (possibleify.Count == 0)
+				for (int i = 0; i < Materials.Length; i++)
+					possibleify.Add(i);
 			int index = Random.Range(0, possibleify.Count);
 			r.material = Materials[possibleify[index]];
 
@@ -27,11 +30,14 @@ public class RandomizeMaterial : MonoBehaviour
 
 		possibleify = new List<int>();
 
-		for (int i = 0; i < Skinned_Render_Targets.Length; i++)
+		for (int i = 0; i < Materials.Length; i++)
 			possibleify.Add(i);
 
 		foreach (SkinnedMeshRenderer r in Skinned_Render_Targets)
 		{
+			if (possibleify.Count == 0)
+				for (int i = 0; i < Materials.Length; i++)
+					possibleify.Add(i);
 			int index = Random.Range(0, possibleify.Count);
 			r.material = Materials[possibleify[index]];
 
