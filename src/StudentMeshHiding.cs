@@ -7,7 +7,8 @@ public class StudentMeshHiding : MonoBehaviour
 
 	public void Start()
 	{
-		m_SkinnedMeshRenderer.enabled = true;
-		m_MeshRenderer.enabled = false;
+		if (SKINNED_RENDERER)
+			m_SkinnedMeshRenderer.enabled = true;
+		m_MeshRenderer.enabled = !SKINNED_RENDERER;
 	}
 }

@@ -163,14 +163,16 @@ public class ToolsTests
         Host host = Harness.Start();
         Run(host, "spawn F0 MeshRenderer", "spawn F1 MeshRenderer", "spawn Frames ToggleFrame", "set Frames.ToggleFrame.m_MeshRenderers @F0,@F1",
             "spawn S0 Transform", "spawn S1 Transform", "spawn Sprites ToggleSprite", "set Sprites.ToggleSprite.m_Sprites @S0,@S1",
-            "spawn Label ToggleFont", "spawn Desk MeshRenderer", "spawn Desk2 MeshRenderer", "spawn Body SkinnedMeshRenderer",
-            "spawn Body2 SkinnedMeshRenderer", "spawn Random RandomizeMaterial", "spawn Fish SkinnedMeshRenderer",
-            "spawn Fish DolphinMaterialSwap", "spawn Hide StudentMeshHiding", "spawn Front MeshRenderer", "spawn Front ObscuringScript",
+            "spawn Label ToggleFont", "spawn Desk MeshRenderer", "spawn Desk2 MeshRenderer", "spawn Desk3 MeshRenderer",
+            "spawn Body SkinnedMeshRenderer", "spawn Body2 SkinnedMeshRenderer", "spawn Body3 SkinnedMeshRenderer", "spawn Random RandomizeMaterial",
+            "spawn Fish SkinnedMeshRenderer", "spawn Fish DolphinMaterialSwap",
+            "spawn Hide StudentMeshHiding", "spawn Plain StudentMeshHiding", "spawn Front MeshRenderer", "spawn Front ObscuringScript",
             "spawn Back MeshRenderer", "spawn Back UnOccludingScript", "set Front.MeshRenderer.sharedMaterial Glass", "set Back.MeshRenderer.sharedMaterial Glass");
         Set(host, "Label.ToggleFont", "m_evenFont Even", "m_oddFont Odd");
-        Set(host, "Random.RandomizeMaterial", "Materials Red,Green,Blue", "Render_Targets @Desk,@Desk2", "Skinned_Render_Targets @Body,@Body2");
+        Set(host, "Random.RandomizeMaterial", "Materials Red,Green", "Render_Targets @Desk,@Desk2,@Desk3", "Skinned_Render_Targets @Body,@Body2,@Body3");
         Set(host, "Fish.DolphinMaterialSwap", "Dolphin_Materials Grey,Pink", "m_Renderer @Fish");
-        Set(host, "Hide.StudentMeshHiding", "m_SkinnedMeshRenderer @Fish", "m_MeshRenderer @Desk");
+        Set(host, "Hide.StudentMeshHiding", "SKINNED_RENDERER true", "m_SkinnedMeshRenderer @Fish", "m_MeshRenderer @Desk");
+        Run(host, "set Desk2.MeshRenderer.enabled false", "set Plain.StudentMeshHiding.m_MeshRenderer @Desk2");   // flag off: a plain mesh, shown
         bool[] seen = new bool[2];
         for (int i = 0; i < 6; i++)
         {
@@ -183,13 +185,13 @@ public class ToolsTests
         }
         Assert.Equal(new[] { true, true }, seen);
 
-        string[] desks = { Get<MeshRenderer>("Desk").sharedMaterial.name, Get<MeshRenderer>("Desk2").sharedMaterial.name };
-        string[] bodies = { Get<SkinnedMeshRenderer>("Body").sharedMaterial.name, Get<SkinnedMeshRenderer>("Body2").sharedMaterial.name };
-        Assert.Equal(new[] { "Green", "Red" }, desks.OrderBy(n => n));   // one each of the first two
-        Assert.Equal(new[] { "Green", "Red" }, bodies.OrderBy(n => n));
+        // Three renderers of each kind over two materials: each gets one, and both are used.
+        Assert.Equal(new[] { "Green", "Red" }, new[] { "Desk", "Desk2", "Desk3" }.Select(n => Get<MeshRenderer>(n).sharedMaterial.name).Distinct().OrderBy(n => n));
+        Assert.Equal(new[] { "Green", "Red" }, new[] { "Body", "Body2", "Body3" }.Select(n => Get<SkinnedMeshRenderer>(n).sharedMaterial.name).Distinct().OrderBy(n => n));
         Assert.Contains(Get<SkinnedMeshRenderer>("Fish").sharedMaterial.name, new[] { "Grey", "Pink" });
         Assert.True(Get<SkinnedMeshRenderer>("Fish").enabled);
         Assert.False(Get<MeshRenderer>("Desk").enabled);
+        Assert.True(Get<MeshRenderer>("Desk2").enabled);
         Assert.Equal(2002, Get<MeshRenderer>("Front").sharedMaterial.renderQueue);
         Assert.Equal(1, Get<MeshRenderer>("Back").sharedMaterial.renderQueue);
         Assert.Empty(Engine.Errors);
