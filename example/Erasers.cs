@@ -18,7 +18,7 @@ namespace Player
             GameObject shot = Art.Prefab("Shot_Eraser");
             ShotEraser flight = shot.AddComponent<ShotEraser>();
             flight.Bullet_Speed = 20f;
-            flight.Gravity = 2f;
+            flight.Gravity = 100f;
             flight.Fly_Distance = 12f;
             flight.Smoke_Puff = puff;
             shot.AddComponent<SphereCollider>().radius = 0.15f;

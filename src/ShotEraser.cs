@@ -7,7 +7,7 @@ public class ShotEraser : MonoBehaviour
 	Vector3 main_direction = Vector3.zero;
 	float Total_Fly_Distance = 0;
 
-	public float Gravity = 1;
+	public float Gravity = 50;
 	float Vertical;
 
 	float Random_Rotation_x, Random_Rotation_y, Random_Rotation_z;
@@ -42,7 +42,7 @@ public class ShotEraser : MonoBehaviour
             else if(Tutorial.m!=null) { Tutorial.m.Eraser_Manager.GrantEraser(); }
 			return;
 		}
-		Vertical -= Gravity;
+		Vertical -= Gravity * Time.deltaTime;
 		Vector3 add = (main_direction*Time.deltaTime*Bullet_Speed) + (new Vector3(0, Vertical, 0) * Time.deltaTime);
 
 		Total_Fly_Distance += add.magnitude;
