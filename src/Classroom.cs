@@ -239,6 +239,8 @@ public class Classroom : MonoBehaviour
 
 	public void StopChatter()
 	{
+		StopCoroutine( "ChatterWait" );
+
 		if( !STUDENTS_ARE_CHATTERING )
 			return;
 
