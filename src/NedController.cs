@@ -29,7 +29,7 @@ public class NedController : RespawnEraserTriggers
     {
         if (Hold_Animation_Timer > 0)
         {
-            Ned_Animation["thrash"].normalizedTime = Hold_Animation_Timer;
+            Ned_Animation["thrash"].normalizedTime = 1 - Hold_Animation_Timer / Thrash_Animation_Length;
             Hold_Animation_Timer = Mathf.Max(Hold_Animation_Timer - Time.deltaTime, 0);
 
             float progress = (Thrash_Animation_Length/2) - Mathf.Abs((Thrash_Animation_Length/2) - Hold_Animation_Timer);
