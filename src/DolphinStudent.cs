@@ -249,19 +249,19 @@ public class DolphinStudent : MonoBehaviour {
 
             int Render_Resolution = 1024;
             if (distsq < Range_1024) {
-                Render_Resolution = 512;
+                Render_Resolution = 1024;
             }
             else if (distsq < Range_512) {
-                Render_Resolution = 256;
+                Render_Resolution = 512;
             }
             else if (distsq < Range_256) {
-                Render_Resolution = 128;
+                Render_Resolution = 256;
             }
             else if (distsq < Range_128) {
-                Render_Resolution = 64;
+                Render_Resolution = 128;
             }
             else if (distsq < Range_64) {
-                Render_Resolution = 32;
+                Render_Resolution = 64;
             }
             else if (distsq < Range_32) {
                 Render_Resolution = 32;
