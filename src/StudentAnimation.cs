@@ -77,7 +77,7 @@ public class StudentAnimation : MonoBehaviour
 
         if(GameTesting.m.DEBUG_STUDENT_INFO == true && m_DolphinStudent.name == "Row1Student2")
         {
-            Debug.Log("S " + LINKER.m._GAMELEVEL.Current_Classroom.GAME_IN_PROGRESS + " " + (m_DolphinStudent.Correct_Answers_For_This_Quiz != null) + " " + m_DolphinStudent.Correct_Answers_For_This_Quiz.Length + " " + m_DolphinStudent.Current_Question_Index);
+            Debug.Log("S " + LINKER.m._GAMELEVEL.Current_Classroom.GAME_IN_PROGRESS + " " + (m_DolphinStudent.Correct_Answers_For_This_Quiz != null) + " " + (m_DolphinStudent.Correct_Answers_For_This_Quiz != null ? m_DolphinStudent.Correct_Answers_For_This_Quiz.Length : 0) + " " + m_DolphinStudent.Current_Question_Index);
         }
 
         if (LINKER.m._GAMELEVEL.Current_Classroom.GAME_IN_PROGRESS && m_DolphinStudent.Correct_Answers_For_This_Quiz != null && m_DolphinStudent.Correct_Answers_For_This_Quiz.Length > 0 && m_DolphinStudent.Current_Question_Index != -1 && string.IsNullOrEmpty(m_DolphinStudent.Correct_Answers_For_This_Quiz[m_DolphinStudent.Current_Question_Index]))
