@@ -54,14 +54,14 @@ public class LazerPointer : MonoBehaviour
             hit = new RaycastHit();
             Target_Position = Target_Directions[i].position;
             Transform_Position = transform.position;
-            ray = new Ray(Transform_Position, Target_Position);
+            ray = new Ray(Transform_Position, Target_Position - Transform_Position);
             if(Physics.Raycast(ray,out hit, Max_View_Distance, layer_mask))
             {
                 m_LineRenderers[i].SetPositions(new Vector3[] { Transform_Position, hit.point });
             }
             else
             {
-                m_LineRenderers[i].SetPositions(new Vector3[] { Transform_Position, Target_Position*10 });
+                m_LineRenderers[i].SetPositions(new Vector3[] { Transform_Position, Transform_Position + (Target_Position - Transform_Position)*10 });
             }
         }
 

@@ -203,7 +203,7 @@ public class ToolsTests
             "spawn Scroller SideScroll", "spawn Puff SmokePuff", "spawn Cam Camera", "spawn Cam QuickAndDirtyNightmareMode",
             "spawn RoomA Transform", "spawn RoomB Transform", "spawn Swap DemoSwapClassrooms", "spawn Dir TestDirection",
             "spawn Aim Transform", "spawn Wall SphereCollider", "spawn Beam LineRenderer", "spawn Eye LazerPointer");
-        foreach (string p in new[] { "Puff 0,0,5", "Dir 5,0,0", "Aim 0,0,1", "Wall 0,1,5", "Eye 0,1,0" })
+        foreach (string p in new[] { "Puff 0,0,5", "Dir 5,0,0", "Aim 0,1,1", "Wall 0,1,5", "Eye 0,1,0" })
             host.Execute("set " + p.Replace(" ", ".Transform.position "));
         Set(host, "Swap.DemoSwapClassrooms", "Hide_One @RoomA", "Hide_Two @RoomB");
         Set(host, "Eye.LazerPointer", "MOVING true", "m_LineRenderers @Beam", "Target_Directions @Aim");
@@ -216,8 +216,9 @@ public class ToolsTests
         Assert.Equal(new Vector3(-1, 0, 0), Get<TestDirection>("Dir").Him_Me);
         Assert.Equal(new Vector3(0, 0, 4.5f), Get<LineRenderer>("Beam").GetPosition(1) - new Vector3(0, 1, 0));   // hits the wall's sphere
 
-        Run(host, "hold right", "release right");
+        Run(host, "set Aim.Transform.position 1,1,0", "hold right", "release right");
         Assert.Equal(2f, Get<Transform>("Scroller").position.x, 3);   // one unit a frame held
+        Assert.Equal(new Vector3(10, 1, 0), Get<LineRenderer>("Beam").GetPosition(1));   // a miss ends along the aim
         host.Execute("key left");
         Assert.Equal(1f, Get<Transform>("Scroller").position.x, 3);
         host.Execute("key P");
