@@ -26,5 +26,9 @@ public class VisualLevelSelection : MonoBehaviour {
 
             m_NewCalenderManager.SelectBlock( temp );
         }
+        else
+        {
+            Aimed_At_Level = false;
+        }
 	}
 }

@@ -138,11 +138,11 @@ public class ConvertInput : WAITFORME
 		string side = "DD";
 		if(gw.LEAN_POS.x > 0)
 		{
-			CHARACTER_LEAN += Vector3.right * gw.LEAN_POS.x * CFF.m.F("oculus_left_lean^" + side);
+			CHARACTER_LEAN += Vector3.right * gw.LEAN_POS.x * CFF.m.F("oculus_right_lean^" + side);
 		}
 		else
 		{
-			CHARACTER_LEAN += Vector3.right * gw.LEAN_POS.x * CFF.m.F("oculus_right_lean^" + side);
+			CHARACTER_LEAN += Vector3.right * gw.LEAN_POS.x * CFF.m.F("oculus_left_lean^" + side);
 		}
 		if(gw.LEAN_POS.y > 0)
 		{
