@@ -125,8 +125,9 @@ public class BasicTeacher : MonoBehaviour
 		STOP_PLAYING = true;
 
 		StopCoroutine("DetermineFinalDestination");
-		StopCoroutine("WalkSinglePath");
+		StopCoroutine("WalkingSinglePath");
 		StopCoroutine("FindPathTo");
+		WALKING = false;
 
 		Move_Point_History = new List<MovePoint>();
 

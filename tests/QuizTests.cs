@@ -91,6 +91,23 @@ public class QuizTests
         Assert.Equal(2, LINKER.m._METADATA.GetLevelID());
     }
 
+    // Handed in while the teacher walks between move points: it stops, put back at its start point.
+    [Fact]
+    public void HandedInMidWalkTheTeacherStopsAtItsStart()
+    {
+        Host host = ToQuiz();
+        BasicTeacher teacher = Level.Current_Classroom.Active_TC.m_Teachers[0];
+        AskToHandIn(host);
+        Assert.True(Engine.RunUntil(() => Engine.Coroutines(teacher).Contains("WalkingSinglePath") && !teacher.TURNING, 10f));
+        host.Execute("point Yes");
+        host.Execute("click");
+        Vector3 start = teacher.transform.position;
+        host.Execute("wait 1");
+        Assert.Equal(start, teacher.transform.position);
+        Assert.True(Vector3.Distance(start, teacher.Current_Move_Point.transform.position) < 0.01f && teacher.Current_Move_Point.name == teacher.Starting_Move_Point);
+        Assert.DoesNotContain("WalkingSinglePath", Engine.Coroutines(teacher));
+    }
+
     // The grade written for each score: 10 A+, 9 A, 8 B, 7 C, 6 D, 5 F, below F-.
     [Fact]
     public void GradeForEachScore()
