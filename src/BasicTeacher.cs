@@ -147,14 +147,14 @@ public class BasicTeacher : MonoBehaviour
 		Last_Move_Point = Current_Move_Point;
 		Next_Move_Point = Current_Move_Point;
 		
+		if (Move_This_Transform == null)
+		{
+			Move_This_Transform = transform;
+		}
 		if (Rotate_Desk_Transform != null)
 		{
 			Rotate_Desk_Transform.position = Current_Move_Point.transform.position -
 				(Move_This_Transform.position - Rotate_Desk_Transform.position);
-		}
-		if (Move_This_Transform == null)
-		{
-			Move_This_Transform = transform;
 		}
 		Move_This_Transform.LookAt(Desk_Direction + Move_This_Transform.position);
 

@@ -73,6 +73,19 @@ public class LectureTests
         Assert.Contains("music: [Gameplay", Harness.Output.ToString());
     }
 
+    // A teacher added with its mover but Move_This_Transform left empty moves itself, put at its start.
+    [Fact]
+    public void ATeacherWithoutAMoveTransformIsPutAtItsStartPoint()
+    {
+        Host host = Enter(1);
+        foreach (string line in new[] { "spawn Mover9 Transform", "spawn Extra BasicTeacher", "spawn Extra Animator", "set Extra.Transform.parent @Mover9",
+            "set Extra.BasicTeacher.m_Animator @Extra", "set Extra.BasicTeacher.Rotate_Desk_Transform @Mover9",
+            "set Extra.BasicTeacher.Starting_Move_Point Front1", "call Extra.BasicTeacher.SetStartPosition" })
+            host.Execute(line);
+        Assert.Empty(Engine.Errors);
+        Assert.Equal(Host.Find("Front1").transform.position, Host.Find("Extra").transform.position);
+    }
+
     [Fact]
     public void LevelsWithoutTheirOwnSpeechPlayTheTeachersFallbackSpeech()
     {
