@@ -82,7 +82,7 @@ public class QuadBehaviour : MonoBehaviour
 		{
 			this.Lockstep_Waiting = 0;
 			this.Current_Lockstep_Node++;
-			BasicTeacher[] array = new BasicTeacher[4];
+			BasicTeacher[] array = new BasicTeacher[this.Teacher_Paths.Count];
 			int num = 0;
 			using (Dictionary<int, TeacherPath>.Enumerator enumerator = this.Teacher_Paths.GetEnumerator())
 			{
@@ -94,7 +94,7 @@ public class QuadBehaviour : MonoBehaviour
 				}
 			}
 			num = 0;
-			while (num < 4)
+			while (num < array.Length)
 			{
 				this.MoveToNextPoint(array[num]);
 				num++;
@@ -119,7 +119,7 @@ public class QuadBehaviour : MonoBehaviour
 				Debug.LogError("RANDOMIZED " + this.Current_Folder_Index);
 			}
 		}
-		using (Dictionary<int, TeacherPath>.Enumerator enumerator2 = this.Teacher_Paths.GetEnumerator())
+		using (Dictionary<int, TeacherPath>.Enumerator enumerator2 = new Dictionary<int, TeacherPath>(this.Teacher_Paths).GetEnumerator())
 		{
 			while (enumerator2.MoveNext())
 			{
@@ -166,7 +166,10 @@ public class QuadBehaviour : MonoBehaviour
 			this.GetNextPoint(basic_teacher);
 		}
 		basic_teacher.RotateMovePointsForward();
-		this.GetNextPoint(basic_teacher);
+		if (this.Teacher_Paths.ContainsKey(basic_teacher.Teacher_ID))
+		{
+			this.GetNextPoint(basic_teacher);
+		}
 		bool skip_transition = !basic_teacher.Last_Move_Point.Transition_Dict.ContainsKey(basic_teacher.Current_Move_Point.name);
 		basic_teacher.PATHING_TO_DESTINATION = false;
 		basic_teacher.AnimateWalk();
