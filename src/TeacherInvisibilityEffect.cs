@@ -23,11 +23,11 @@ public class TeacherInvisibilityEffect : MonoBehaviour
     {
 		if(m_Classroom != null && m_Classroom.GAME_IN_PROGRESS)
         {
-            if (m_Classroom.m_TeacherDiscipline.TEACHER_IS_ANGRY)
+            if (m_Classroom.m_TeacherDiscipline.TEACHER_IS_ANGRY && Is_Visible)
             {
                 ChangeVisibility(false);
             }
-            else
+            else if (!m_Classroom.m_TeacherDiscipline.TEACHER_IS_ANGRY && !Is_Visible)
             {
                 ChangeVisibility(true);
             }

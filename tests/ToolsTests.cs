@@ -288,6 +288,10 @@ public class ToolsTests
         Run(host, "key f", "wait 1.1");
         Assert.True(ghost.Is_Visible);
         Assert.Equal(0f, skin.GetFloat("_SliceAmount"));
+        Harness.ToQuiz(host);                                           // in the quiz the calm teacher's dissolve settles, shown
+        Run(host, "key f", "wait 1.1");
+        Assert.True(ghost.Is_Visible);
+        Assert.Equal(0f, skin.GetFloat("_SliceAmount"));
     }
 
     [Fact]
