@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class TeacherManageColliders : MonoBehaviour
@@ -37,7 +38,7 @@ public class TeacherManageColliders : MonoBehaviour
         }
         else
         {
-            foreach(Transform sub_transform in cur_t)
+            foreach(Transform sub_transform in cur_t.Cast<Transform>().ToArray())
             {
                 DoSuck(sub_transform);
             }
