@@ -28,11 +28,10 @@ using System.Collections; using System.Collections.Generic; using UnityEngine;
 				m_StationaryBehaviour.StopComponent();
 				if (Stationary_Teacher_Index != 0)
 					Idle_Paused.Add(Stationary_Teacher_Index);
-				foreach (int val in Wander_Teachers_Indexes)
-					if (val != 0)
-						Idle_Paused.Add(val);
-
 			}
+			foreach (int val in Wander_Teachers_Indexes)
+				if (val != 0)
+					Idle_Paused.Add(val);
 
 			if (m_QuadBehaviour != null)
 				m_QuadBehaviour.StopComponent();
