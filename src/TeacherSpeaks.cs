@@ -281,6 +281,7 @@ public class TeacherSpeaks : MonoBehaviour
             m_Bubble.localScale = Vector3.one * scale;
             yield return null;
         }
+        SetAlphaBUBBLE(0);
     }
 
     public void SetText(string text)

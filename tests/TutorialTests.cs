@@ -76,7 +76,7 @@ public class TutorialTests
         Throw(host, "0 -30");
         Answer(host, 8, "d", "right");
         Lean(host);
-        Assert.True(Engine.RunUntil(() => Line == "HOW...DARE...YOU!!!", 3f));
+        Assert.True(Engine.RunUntil(() => Line == "HOW...DARE...YOU!!!" && T.m_TeacherSpeaks.m_Bubble.localScale == Vector3.one, 3f));   // the bubble, hidden after the last line, shows again
         Assert.True(Engine.RunUntil(() => Engine.LoadedScenes.SequenceEqual(new[] { Scenes.Menu }) && MenuLevel.m != null && MenuLevel.m.READY, 10f));
         return host;
     }
