@@ -29,7 +29,7 @@ public class RandomizeQuestions : MonoBehaviour {
 	/// </summary>
 	public Texture2D Texture_To_Randomize;
 	/// <summary>
-	/// The last output; a new texture object replaces it on each press.
+	/// The last output; a new texture object replaces it on each press, and the old one is destroyed.
 	/// </summary>
 	public Texture2D randomized_texture;
 
@@ -67,6 +67,8 @@ public class RandomizeQuestions : MonoBehaviour {
 	/// </summary>
 	void Randomize(){
 
+		// The last press's texture is replaced below, so it is released here.
+		Destroy(randomized_texture);
 		// The as cast yields null when the main texture is not a Texture2D, and the next line then
 		// throws.
 		Texture_To_Randomize = Material_To_Randomize.mainTexture as Texture2D;
@@ -562,7 +564,7 @@ public class RandomizeQuestions : MonoBehaviour {
 				if (B_Assign == 1) {
 
 					//B = 1
-					if (B_Random_Value > D_Random_Value) {
+					if (B_Random_Value > C_Random_Value) {
 
 						// C = 2
 						randomized_texture.SetPixels((int)Question_C_Pos.x, (int)Question_C_Pos.y, (int)Question_C_Pos.width, (int)Question_C_Pos.height, B_Pixel_Array);
@@ -582,7 +584,7 @@ public class RandomizeQuestions : MonoBehaviour {
 				} else if (B_Assign == 2) {
 
 					//B = 2
-					if (A_Random_Value > D_Random_Value) {
+					if (A_Random_Value > C_Random_Value) {
 
 						// C = 1
 						randomized_texture.SetPixels((int)Question_C_Pos.x, (int)Question_C_Pos.y, (int)Question_C_Pos.width, (int)Question_C_Pos.height, A_Pixel_Array);
@@ -602,7 +604,7 @@ public class RandomizeQuestions : MonoBehaviour {
 				} else if (B_Assign == 3) {
 
 					//B = 3
-					if (A_Random_Value > C_Random_Value) {
+					if (A_Random_Value > B_Random_Value) {
 
 						// C = 1
 						randomized_texture.SetPixels((int)Question_C_Pos.x, (int)Question_C_Pos.y, (int)Question_C_Pos.width, (int)Question_C_Pos.height, A_Pixel_Array);

@@ -154,6 +154,17 @@ public class ToolsTests
         Color[] shuffled = Blocks(Get<RandomizeQuestions>("Shuffler").randomized_texture);
         Assert.Equal(colours.OrderBy(c => c.ToString()), shuffled.OrderBy(c => c.ToString()));
         Assert.NotEqual(colours, shuffled);
+
+        // Each press ranks the four blocks afresh: over many presses all 24 orders turn up.
+        var orders = new System.Collections.Generic.HashSet<string>();
+        for (int i = 0; i < 200; i++)
+        {
+            host.Execute("key A");
+            Color[] next = Blocks(Get<RandomizeQuestions>("Shuffler").randomized_texture);
+            orders.Add(string.Concat(next.Select(c => Array.IndexOf(shuffled, c))));
+            shuffled = next;
+        }
+        Assert.Equal(24, orders.Count);
         Assert.Empty(Engine.Errors);
     }
 
