@@ -133,7 +133,7 @@ public class CreateQuestionTexture : MonoBehaviour
                     colors.Add(col_index);
                 }
             }
-            current_color_index = UnityEngine.Random.Range(0, colors.Count - 1);
+            current_color_index = UnityEngine.Random.Range(0, colors.Count);
             current_color = colors[current_color_index];
             colors.RemoveAt(current_color_index);
             LINKER.m._GAMELEVEL.Player_Character.Sheet_Color_Index[quest_index] = current_color;
@@ -146,14 +146,14 @@ public class CreateQuestionTexture : MonoBehaviour
                         colors.Add(col_index);
                     }
                 }
-                current_color_index = UnityEngine.Random.Range(0, colors.Count - 1);
+                current_color_index = UnityEngine.Random.Range(0, colors.Count);
                 current_color = colors[current_color_index];
                 colors.RemoveAt(current_color_index);
                 student.Sheet_Color_Index[quest_index] = current_color;
             }
         }
 
-        if (Current_Questions == null || Current_Questions.Count == 0)
+        if (Current_Questions == null || Current_Questions.Count == 0 || Current_Questions[16].Count < 10 * Num_Colors)
         {
             Current_Questions = new Dictionary<int, List<Material>>();
             for (int new_size = 16; new_size < 2048; new_size*= 2)

@@ -59,6 +59,24 @@ public class QuizRunTests
         Assert.Contains("correct: " + string.Join(" ", letters), Harness.Output.ToString());
     }
 
+    // Key 2 between generations: sheets are built for both colours, and each refilled pool of
+    // the two is dealt (player, then each neighbour, question by question) in either order.
+    [Fact]
+    public void TwoSheetColoursAreBuiltAndDealtInEitherOrder()
+    {
+        Host host = Harness.Start();
+        host.Execute("tap right");
+        host.Execute("click");
+        Assert.True(Engine.RunUntil(() => CreateQuestionTexture.m != null && CreateQuestionTexture.m.Current_Questions_Ready, 20f));
+        host.Execute("key Alpha2");
+        host.Execute("call CreateQuestionTexture.CreateQuestionTexture.GenerateSomeQuestions 1");
+        Assert.True(Engine.RunUntil(() => CreateQuestionTexture.m.Current_Questions_Ready, 30f));
+        Assert.Equal(20, CreateQuestionTexture.m.Current_Questions[1024].Count);
+        int[] dealt = Enumerable.Range(0, 10).SelectMany(q => new[] { Level.Player_Character }.Concat(Level.All_Other_Students).Select(d => d.Sheet_Color_Index[q])).ToArray();
+        Assert.Contains(dealt.Chunk(2), pair => pair[0] == 1);
+        Assert.Empty(Engine.Errors);
+    }
+
     [Fact]
     public void WhenTheSongEndsTheClockEndsTheQuizShowingItsTime()
     {
