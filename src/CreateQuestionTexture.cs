@@ -87,6 +87,7 @@ public class CreateQuestionTexture : MonoBehaviour
     string[] answer_translator = { "a", "b", "c", "d" };
 
     int current_question_index;
+    Texture2D texture;
 
     public void SpecialDebug(string output_string)
     {
@@ -181,6 +182,7 @@ public class CreateQuestionTexture : MonoBehaviour
             if (ReadFromFile.m.All_Lines_Result == null)
             {
                 SpecialDebug(" No question data found");
+                GENERATING = false;
                 yield break;
             }
             
@@ -279,7 +281,7 @@ public class CreateQuestionTexture : MonoBehaviour
                         if (data.Length != 0)
                         {
                             Quiz_Picture.gameObject.SetActive(true);
-                            Texture2D texture = null;
+                            Destroy(texture);
                             texture = new Texture2D(2, 2);
                             texture.LoadImage(data);
                             Quiz_Picture.material.mainTexture = texture;
@@ -355,6 +357,7 @@ public class CreateQuestionTexture : MonoBehaviour
             if (ReadFromFile.m.All_Lines_Result == null)
             {
                 SpecialDebug(" No question data found");
+                GENERATING = false;
                 yield break;
             }
 
@@ -418,7 +421,7 @@ public class CreateQuestionTexture : MonoBehaviour
                         if (data.Length != 0)
                         {
                             Quiz_Picture.gameObject.SetActive(true);
-                            Texture2D texture = null;
+                            Destroy(texture);
                             texture = new Texture2D(2, 2);
                             texture.LoadImage(data);
                             Quiz_Picture.material.mainTexture = texture;
