@@ -65,14 +65,14 @@ public class LoadQuestionsFromServer : MonoBehaviour
 						Debug.Log("got text " + www_getDocs.text);
 						string[] doc_info = LINKER.m._UTILITY.STRING_TO_STRING_ARRAY(www_getDocs.text);
 
-						if (doc_info.Length < 4)
+						if (doc_info.Length < 5)
 						{
 							continue;
 						}
 
 						byte[] picture_bytes = new byte[] {};
 
-						if (doc_info.Length == 5)
+						if (doc_info.Length == 6)
 						{
 							WWW www_getPic = new WWW(URL + "getdoc.php?id=" + UserIDNum + "&num=" + doc_index[i]);
 							yield return www_getPic;
@@ -92,10 +92,10 @@ public class LoadQuestionsFromServer : MonoBehaviour
 						
 						question_data.Question_Text = doc_info[0];
 						
-						question_data.A_Text = doc_info[0];
-						question_data.B_Text = doc_info[1];
-						question_data.C_Text = doc_info[2];
-						question_data.D_Text = doc_info[3];
+						question_data.A_Text = doc_info[1];
+						question_data.B_Text = doc_info[2];
+						question_data.C_Text = doc_info[3];
+						question_data.D_Text = doc_info[4];
 						
 						question_data.PictureBytes = picture_bytes;
 						m_Questions.Add(question_data);

@@ -49,13 +49,13 @@ public class ServerTests
         Host host = Harness.Start();
         using (Served s = new Served())
         {
-            s.Doc(1, "Which sea is the saltiest?", "Dead", "Red", "Black");
+            s.Doc(1, "Which sea is the saltiest?", "Dead", "Red", "Black", "White");
             LoadQuestionsFromServer poll = Poller(host, "Poll", s.Server.Url);
             host.Execute("wait 2");
             Assert.Equal(new[] { "Which sea is the saltiest?" }, poll.m_Questions.Select(q => q.Question_Text));
-            Assert.Equal("Black", poll.m_Questions[0].D_Text);
+            Assert.Equal(new[] { "Dead", "White" }, new[] { poll.m_Questions[0].A_Text, poll.m_Questions[0].D_Text });
 
-            s.Doc(2, "How many legs has a spider?", "Eight", "Six", "Ten");
+            s.Doc(2, "How many legs has a spider?", "Eight", "Six", "Ten", "Four");
             host.Execute("wait 26");
             Assert.Single(poll.m_Questions);                    // the next poll is 30 s after the last
             host.Execute("wait 4");
@@ -67,19 +67,19 @@ public class ServerTests
     }
 
     [Fact]
-    public void ServedDocumentRules_ShortSkipped_FiveFieldsFetchAPicture_WrongUrlLeavesTheListEmpty()
+    public void ServedDocumentRules_ShortSkipped_SixFieldsFetchAPicture_WrongUrlLeavesTheListEmpty()
     {
         Host host = Harness.Start();
         using (Served s = new Served())
         {
-            s.Doc(1, "Only three", "fields", "here");
-            s.Doc(2, "Name the map", "North", "South", "East", "map.png");
+            s.Doc(1, "Only four", "fields", "are", "here");
+            s.Doc(2, "Name the map", "North", "South", "East", "West", "map.png");
             LoadQuestionsFromServer poll = Poller(host, "Poll", s.Server.Url);
             LoadQuestionsFromServer wrong = Poller(host, "Wrong", "http://127.0.0.1:" + QuizServer.FreePort() + "/");
             host.Execute("wait 2");
             QuestionData q = Assert.Single(poll.m_Questions);
             Assert.Equal("Name the map", q.Question_Text);
-            // Five fields: the document fetched again as the picture's bytes.
+            // Six fields: the document fetched again as the picture's bytes.
             Assert.NotEmpty(q.PictureBytes);
             Assert.Empty(wrong.m_Questions);
         }

@@ -4,7 +4,7 @@
 //                          one file per document, <num> a plain non-negative integer ("7", not "07").
 //                          A document's fields are the file's non-blank lines, in order; a '~' inside a
 //                          line splits it in the game. LoadQuestionsFromServer skips documents with
-//                          fewer than 4 fields, reads fields 0..3, and with exactly 5 fields fetches the
+//                          fewer than 5 fields, reads fields 0..4, and with exactly 6 fields fetches the
 //                          same getdoc URL again as its picture bytes.
 using System;
 using System.Collections.Generic;
