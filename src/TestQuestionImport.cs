@@ -169,7 +169,7 @@ public class TestQuestionImport : MonoBehaviour {
 
   /// <summary>
   /// Null or empty values give an empty column. A value holding a comma is wrapped in double
-  /// quotes, so Paris, France stays one column.
+  /// quotes, with any double quote inside it doubled, so Paris, France stays one column.
   /// </summary>
   string P(string process_this) {
     if(process_this == string.Empty || process_this == null) {
@@ -178,7 +178,7 @@ public class TestQuestionImport : MonoBehaviour {
 
     string quote = "\"";
     if(process_this.Contains(",")) {
-      return quote + process_this + quote;
+      return quote + process_this.Replace(quote, quote + quote) + quote;
     } else {
       return process_this;
     }
