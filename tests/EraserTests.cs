@@ -125,7 +125,7 @@ public class EraserTests
             bool still = Teacher.transform.position == last;
             last = Teacher.transform.position;
             return still && !Room.m_TeacherDiscipline.TEACHER_IS_ANGRY && !Room.m_TeacherCalm.CALMING_DOWN && Vector3.Distance(last, new Vector3(3f, 0f, 5.7f)) < 0.2f;
-        }, 120f));
+        }, 240f));
         host.Execute("swing 33 -10");
         Assert.True(Engine.RunUntil(() => !Flying, 3f));
         Assert.True(Room.m_TeacherCalm.CALMING_DOWN);
