@@ -87,6 +87,7 @@ public class CreateQuestionTexture : MonoBehaviour
     string[] answer_translator = { "a", "b", "c", "d" };
 
     int current_question_index;
+    Texture2D texture;
 
     public void SpecialDebug(string output_string)
     {
@@ -133,7 +134,7 @@ public class CreateQuestionTexture : MonoBehaviour
                     colors.Add(col_index);
                 }
             }
-            current_color_index = UnityEngine.Random.Range(0, colors.Count - 1);
+            current_color_index = UnityEngine.Random.Range(0, colors.Count);
             current_color = colors[current_color_index];
             colors.RemoveAt(current_color_index);
             LINKER.m._GAMELEVEL.Player_Character.Sheet_Color_Index[quest_index] = current_color;
@@ -146,14 +147,14 @@ public class CreateQuestionTexture : MonoBehaviour
                         colors.Add(col_index);
                     }
                 }
-                current_color_index = UnityEngine.Random.Range(0, colors.Count - 1);
+                current_color_index = UnityEngine.Random.Range(0, colors.Count);
                 current_color = colors[current_color_index];
                 colors.RemoveAt(current_color_index);
                 student.Sheet_Color_Index[quest_index] = current_color;
             }
         }
 
-        if (Current_Questions == null || Current_Questions.Count == 0)
+        if (Current_Questions == null || Current_Questions.Count == 0 || Current_Questions[16].Count < 10 * Num_Colors)
         {
             Current_Questions = new Dictionary<int, List<Material>>();
             for (int new_size = 16; new_size < 2048; new_size*= 2)
@@ -181,6 +182,7 @@ public class CreateQuestionTexture : MonoBehaviour
             if (ReadFromFile.m.All_Lines_Result == null)
             {
                 SpecialDebug(" No question data found");
+                GENERATING = false;
                 yield break;
             }
             
@@ -279,7 +281,7 @@ public class CreateQuestionTexture : MonoBehaviour
                         if (data.Length != 0)
                         {
                             Quiz_Picture.gameObject.SetActive(true);
-                            Texture2D texture = null;
+                            Destroy(texture);
                             texture = new Texture2D(2, 2);
                             texture.LoadImage(data);
                             Quiz_Picture.material.mainTexture = texture;
@@ -355,6 +357,7 @@ public class CreateQuestionTexture : MonoBehaviour
             if (ReadFromFile.m.All_Lines_Result == null)
             {
                 SpecialDebug(" No question data found");
+                GENERATING = false;
                 yield break;
             }
 
@@ -418,7 +421,7 @@ public class CreateQuestionTexture : MonoBehaviour
                         if (data.Length != 0)
                         {
                             Quiz_Picture.gameObject.SetActive(true);
-                            Texture2D texture = null;
+                            Destroy(texture);
                             texture = new Texture2D(2, 2);
                             texture.LoadImage(data);
                             Quiz_Picture.material.mainTexture = texture;
