@@ -179,7 +179,7 @@ public class CreateQuestionTexture : MonoBehaviour
         if (spider)
         {
             yield return ReadFromFile.m.ReadAllLines("Questions/questions.txt");
-            if (ReadFromFile.m.All_Lines_Result == null)
+            if (ReadFromFile.m.GetAllLinesResult() == null)
             {
                 SpecialDebug(" No question data found");
                 GENERATING = false;
@@ -354,7 +354,7 @@ public class CreateQuestionTexture : MonoBehaviour
             string level_directory = LINKER.m._CAMPAIGN.GetCurrentLevelAndSet(LINKER.m.Current_Level_Index).Classroom_Name;
 
             yield return ReadFromFile.m.ReadAllLines("NewQuestions/" + level_directory + ".csv");
-            if (ReadFromFile.m.All_Lines_Result == null)
+            if (ReadFromFile.m.GetAllLinesResult() == null)
             {
                 SpecialDebug(" No question data found");
                 GENERATING = false;
