@@ -11,11 +11,9 @@ public class RandomizeMaterial : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		// Each renderer takes a material not yet used; once all are used, the pool is refilled.
 		List<int> possibleify = new List<int>();
 
-		for (int i = 0; i < Materials.Length; i++)
-			possibleify.Add(i);
-		
 		foreach (MeshRenderer r in Render_Targets)
 		{
 			if (possibleify.Count == 0)
@@ -29,9 +27,6 @@ public class RandomizeMaterial : MonoBehaviour
 
 
 		possibleify = new List<int>();
-
-		for (int i = 0; i < Materials.Length; i++)
-			possibleify.Add(i);
 
 		foreach (SkinnedMeshRenderer r in Skinned_Render_Targets)
 		{
