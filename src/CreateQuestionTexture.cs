@@ -102,7 +102,7 @@ public class CreateQuestionTexture : MonoBehaviour
     IEnumerator GenerateQuestions()
     {
 
-        bool spider = true;
+        bool use_question_folders = true;
 
         List<int> current_format = new List<int>();
         for (int quest_index = 0; quest_index < Max_Questions; quest_index++)
@@ -176,7 +176,7 @@ public class CreateQuestionTexture : MonoBehaviour
 
         current_question_index = 0;
 
-        if (spider)
+        if (use_question_folders)
         {
             yield return ReadFromFile.m.ReadAllLines("Questions/questions.txt");
             if (ReadFromFile.m.GetAllLinesResult() == null)
