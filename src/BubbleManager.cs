@@ -16,7 +16,7 @@ public class BubbleManager : MonoBehaviour {
             Destroy(Current_Bubbles);
         }
         Destroy_Bubble_Timer = Time.time + 2f;
-        Current_Bubbles     = (GameObject)Instantiate(Particle_Bubbles); 
+        Current_Bubbles     = Instantiate(Particle_Bubbles); 
         Current_Bubbles.transform.parent = this.transform;
         Current_Bubbles.transform.localRotation = Quaternion.identity;
         LINKER.m._AUDIO.PlayAudioOneShot("Bubbles", Vector3.zero);

@@ -19,7 +19,7 @@ public class CheatingCheck : MonoBehaviour {
         	Shoot_Timer = Time.time + Time_Between_Shots;
 
             GameObject tempBullet =
-                (GameObject)Instantiate(Shoot_Bullet, transform.position, Quaternion.identity);
+                Instantiate(Shoot_Bullet, transform.position, Quaternion.identity);
             tempBullet.transform.forward = transform.forward;
             tempBullet.transform.parent = LINKER.m._HOLDER.Bullet_Holder;
 
