@@ -71,14 +71,14 @@ public class TestQuestionImport : MonoBehaviour {
   IEnumerator SuckUp() {
     yield return null;
 
-    string base_question_folder = Path.Combine(Application.streamingAssetsPath, "Questions/questions.txt");
+    string question_list_path = Path.Combine(Application.streamingAssetsPath, "Questions/questions.txt");
 
-    if(!File.Exists(base_question_folder)) {
-      Debug.LogError("File did not exist! " + base_question_folder);
+    if(!File.Exists(question_list_path)) {
+      Debug.LogError("File did not exist! " + question_list_path);
       yield break;
     }
 
-    string[] file_lines = File.ReadAllLines(base_question_folder);
+    string[] file_lines = File.ReadAllLines(question_list_path);
 
     for(int i = 0; i < file_lines.Length; i++) {
       string line = file_lines[i];
