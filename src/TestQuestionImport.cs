@@ -155,13 +155,13 @@ public class TestQuestionImport : MonoBehaviour {
     string sep = ",";
     string line = string.Empty;
 
-    line += P(question_info.Question_Text) + sep;
-    line += P(question_info.Correct_Answer) + sep;
-    line += P(question_info.Incorrect_Answer1) + sep;
-    line += P(question_info.Incorrect_Answer2) + sep;
-    line += P(question_info.Incorrect_Answer3) + sep;
-    line += P(question_info.Image_URL) + sep;
-    line += P(question_info.Tags);
+    line += CsvColumn(question_info.Question_Text) + sep;
+    line += CsvColumn(question_info.Correct_Answer) + sep;
+    line += CsvColumn(question_info.Incorrect_Answer1) + sep;
+    line += CsvColumn(question_info.Incorrect_Answer2) + sep;
+    line += CsvColumn(question_info.Incorrect_Answer3) + sep;
+    line += CsvColumn(question_info.Image_URL) + sep;
+    line += CsvColumn(question_info.Tags);
 
     Question_Info_To_Write_To_CSV.Add(line);
     All_Question_Info.Add(question_info);
@@ -171,7 +171,7 @@ public class TestQuestionImport : MonoBehaviour {
   /// Null or empty values give an empty column. A value holding a comma is wrapped in double
   /// quotes, with any double quote inside it doubled, so Paris, France stays one column.
   /// </summary>
-  string P(string process_this) {
+  string CsvColumn(string process_this) {
     if(process_this == string.Empty || process_this == null) {
       return string.Empty;
     }
