@@ -32,8 +32,7 @@ public static class TextExtensions
 			// of the string; for "ab cd" wrapped after "ab ", the lines are "ab " and "cd".
 			int endIndex = ( i == lineCount - 1 ) ? tempString.Length : lines[i + 1].startCharIdx;
 			int length = endIndex - startIndex;
-			string title = tempString.Substring( startIndex, length );
-			text.text = title;
+			text.text = tempString.Substring( startIndex, length );
 
 			// Force the text to update.
 			UnityEngine.UI.LayoutRebuilder.ForceRebuildLayoutImmediate( text.rectTransform );
