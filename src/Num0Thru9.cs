@@ -14,8 +14,8 @@ public class Num0Thru9:MonoBehaviour {
 	void DoSetup(){
 		AWAKE = true;
 		Last_Num = 0;
-		foreach(GameObject obj in Nums){
-			if(obj.activeSelf)obj.SetActive(false);
+		foreach(GameObject digit in Nums){
+			if(digit.activeSelf)digit.SetActive(false);
 		}
 	}
 	public void SetNum(int num){
