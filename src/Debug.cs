@@ -42,8 +42,8 @@ public class Debug
         UnityEngine.Debug.Break();
     }
 
-    public static void DrawLine(Vector3 P2, Vector3 P3, Color urg, float duh) { }
-    public static void DrawLine(Vector3 P2, Vector3 P3, Color urg, int duh) { }
+    public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+    public static void DrawLine(Vector3 start, Vector3 end, Color color, int duration) { }
 }
 
 public class DEBUG : MonoBehaviour
