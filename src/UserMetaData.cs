@@ -246,8 +246,7 @@ public class UserMetaData : SaveData {
 
     //Total Hit Targets
     public int GetCampaignHits(Campaign current_campaign){
-        int campaign_hit_total = 0;
-        return campaign_hit_total;
+        return 0;
         
     }
 
@@ -365,7 +364,7 @@ public class UserMetaData : SaveData {
             }
         }
 
-        float average_time = (float)total_time / num_times;
+        float average_time = total_time / num_times;
         int minutes = (int)(average_time / 60);
         int seconds = (int)(average_time % 60);
 
