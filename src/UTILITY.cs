@@ -304,9 +304,7 @@ public class UTILITY : MonoBehaviour {
     }
 
     public string BUILD_TARGET() {
-        string test = string.Empty;
-        test = "Android";
-        return test;
+        return "Android";
     }
 
     public string PLATFORM() {
