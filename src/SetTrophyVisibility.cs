@@ -16,8 +16,7 @@ public class SetTrophyVisibility : MonoBehaviour
 
         foreach (EraserTarget eraser in Eraser_Targets)
         {
-            int value = eraser.id_number;
-            eraser.SetVisibility(Hit_Eraser_Targets[value]);
+            eraser.SetVisibility(Hit_Eraser_Targets[eraser.id_number]);
         }
     }
 }
