@@ -20,11 +20,9 @@ public class VisualLevelSelection : MonoBehaviour {
 
         if( m_GameObject != null )
         {
-            string temp = m_GameObject.name;
-
             Aimed_At_Level = true;
 
-            m_NewCalenderManager.SelectBlock( temp );
+            m_NewCalenderManager.SelectBlock( m_GameObject.name );
         }
         else
         {
