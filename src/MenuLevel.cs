@@ -68,17 +68,17 @@ public class MenuLevel : MonoBehaviour
 			if( READY )
 			{
 
-				Vector3 temp = Vector3.zero;
+				Vector3 Lean_Position = Vector3.zero;
 
 				float Forward_Backward = 10f;
 
-				temp += Mathf.Clamp( m_ConvertInput.CHARACTER_LEAN.z, 0, Forward_Backward ) * -Forward_Direction;
+				Lean_Position += Mathf.Clamp( m_ConvertInput.CHARACTER_LEAN.z, 0, Forward_Backward ) * -Forward_Direction;
 
 				float Side_Side = 10f;
 
-				float LEAN_FORWARD_JUNK = Mathf.Clamp( m_ConvertInput.CHARACTER_LEAN.x, -Side_Side, Side_Side );
+				float Side_Lean = Mathf.Clamp( m_ConvertInput.CHARACTER_LEAN.x, -Side_Side, Side_Side );
 
-				transform.localPosition = Vector3.Lerp( transform.localPosition, temp, Time.deltaTime * this.smooth );
+				transform.localPosition = Vector3.Lerp( transform.localPosition, Lean_Position, Time.deltaTime * this.smooth );
 			}
 			else
 			{
