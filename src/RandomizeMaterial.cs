@@ -12,31 +12,31 @@ public class RandomizeMaterial : MonoBehaviour
 	void Start ()
 	{
 		// Each renderer takes a material not yet used; once all are used, the pool is refilled.
-		List<int> possibleify = new List<int>();
+		List<int> material_pool = new List<int>();
 
 		foreach (MeshRenderer r in Render_Targets)
 		{
-			if (possibleify.Count == 0)
+			if (material_pool.Count == 0)
 				for (int i = 0; i < Materials.Length; i++)
-					possibleify.Add(i);
-			int index = Random.Range(0, possibleify.Count);
-			r.material = Materials[possibleify[index]];
+					material_pool.Add(i);
+			int index = Random.Range(0, material_pool.Count);
+			r.material = Materials[material_pool[index]];
 
-			possibleify.RemoveAt(index);
+			material_pool.RemoveAt(index);
 		}
 
 
-		possibleify = new List<int>();
+		material_pool = new List<int>();
 
 		foreach (SkinnedMeshRenderer r in Skinned_Render_Targets)
 		{
-			if (possibleify.Count == 0)
+			if (material_pool.Count == 0)
 				for (int i = 0; i < Materials.Length; i++)
-					possibleify.Add(i);
-			int index = Random.Range(0, possibleify.Count);
-			r.material = Materials[possibleify[index]];
+					material_pool.Add(i);
+			int index = Random.Range(0, material_pool.Count);
+			r.material = Materials[material_pool[index]];
 
-			possibleify.RemoveAt(index);
+			material_pool.RemoveAt(index);
 		}
 	}
 }
