@@ -66,12 +66,12 @@ public class StudentMoves: WAITFORME
                 }
             }
 
-            Vector3 tgthGrvty = new Vector3();
-            tgthGrvty +=
+            Vector3 lean_target = new Vector3();
+            lean_target +=
                 Mathf.Clamp(LINKER.m._GAMELEVEL.m_ConvertInput.CHARACTER_LEAN.x, -leanStrength, leanStrength) * -Vector3.Cross(Forward_Direction, Vector3.up)
                 + Mathf.Clamp(LINKER.m._GAMELEVEL.m_ConvertInput.CHARACTER_LEAN.z, -leanStrength, leanStrength) * Forward_Direction;
 
-            transform.position = Vector3.Lerp(transform.position, tgthGrvty, Time.deltaTime * smooth);
+            transform.position = Vector3.Lerp(transform.position, lean_target, Time.deltaTime * smooth);
 
             LINKER.m._GAMELEVEL.Lean_Magnitude = transform.position.magnitude;
 
