@@ -35,7 +35,7 @@ public class Pencils : MonoBehaviour
         
     }
 
-    public void SetPencil(string index)
+    public void SetPencil(string selection)
     {
 
         if (Real_Pencil == null)
@@ -49,7 +49,7 @@ public class Pencils : MonoBehaviour
 
         Real_Pencil.gameObject.SetActive(true);
 
-        switch (index)
+        switch (selection)
         {
             case "a" :
                   Pencil_Location = Pencil_A.transform;
