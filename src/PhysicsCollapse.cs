@@ -29,7 +29,7 @@ public class PhysicsCollapse : RespawnEraserTriggers
         base.Setup();
 
         if (Skeleton_Spawned != null) { Destroy(Skeleton_Spawned); }
-        Skeleton_Spawned = (GameObject)Instantiate(Skeleton_Prefab);
+        Skeleton_Spawned = Instantiate(Skeleton_Prefab);
         Skeleton_Spawned.transform.parent = transform;
         Skeleton_Spawned.transform.localPosition = Vector3.zero;
         Skeleton_Spawned.transform.localEulerAngles = Vector3.zero;
