@@ -29,21 +29,21 @@ public class AUDIO_LOOP : MonoBehaviour
             }
         }
 
-        foreach (GameObject a in m_Sources)
+        foreach (GameObject source in m_Sources)
         {
-            if (a.name == audio_loop_name)
+            if (source.name == audio_loop_name)
             {
-                AudioLoop b = new AudioLoop();
-                GameObject c = Instantiate(a.gameObject,
-                    location.position, Quaternion.identity) as GameObject;
-                c.name = audio_loop_name;
+                AudioLoop new_loop = new AudioLoop();
+                GameObject loop_object = Instantiate(source.gameObject,
+                    location.position, Quaternion.identity);
+                loop_object.name = audio_loop_name;
 
-                c.transform.parent = LINKER.m._HOLDER.Audio_Loops_Holder;
+                loop_object.transform.parent = LINKER.m._HOLDER.Audio_Loops_Holder;
 
-                b.Audio_Loop = c;
-                b.Location = location;
-                b.Audio_Source = c.GetComponent<AudioSource>();
-                Audio_Loops_List.Add(b);
+                new_loop.Audio_Loop = loop_object;
+                new_loop.Location = location;
+                new_loop.Audio_Source = loop_object.GetComponent<AudioSource>();
+                Audio_Loops_List.Add(new_loop);
 
                 break;
             }
@@ -64,11 +64,11 @@ public class AUDIO_LOOP : MonoBehaviour
     void Update()
     {
         Audio_Loops_Remove = new List<AudioLoop>();
-        bool flag = false;
+        bool faded_out = false;
         foreach (AudioLoop al in Audio_Loops_List)
         {
-            flag = al.Update();
-            if (flag)
+            faded_out = al.Update();
+            if (faded_out)
             {
                 Audio_Loops_Remove.Add(al);
             }
