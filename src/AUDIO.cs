@@ -22,12 +22,12 @@ public class AUDIO : WAITFORME
         Audio_Logic = new Dictionary<string, AudioLogic>();
         Audio_Logic_Clips = new Dictionary<string, AudioLogicClip>();
 
-        foreach (GameObject s in Audio_Logic_Prefabs)
+        foreach (GameObject prefab in Audio_Logic_Prefabs)
         {
-            string[] split = s.name.Split("_"[0]);
+            string[] split = prefab.name.Split("_"[0]);
             string Animation_Name = split[0];
 
-            CA_AudioSettings m_AudioSettings = s.GetComponent<CA_AudioSettings>();
+            CA_AudioSettings m_AudioSettings = prefab.GetComponent<CA_AudioSettings>();
             if (m_AudioSettings != null)
             {
                 Audio_Logic.Add(m_AudioSettings.Animation_Name, new AudioLogic(Animation_Name, m_AudioSettings.Start_Time));
@@ -35,11 +35,11 @@ public class AUDIO : WAITFORME
 
             if (Audio_Logic_Clips.ContainsKey(Animation_Name))
             {
-                Audio_Logic_Clips[Animation_Name].Prefab.Add(s);
+                Audio_Logic_Clips[Animation_Name].Prefab.Add(prefab);
             }
             else
             {
-                Audio_Logic_Clips.Add(Animation_Name, new AudioLogicClip(s));
+                Audio_Logic_Clips.Add(Animation_Name, new AudioLogicClip(prefab));
             }
         }
         Audio_Logic_Prefabs = new List<GameObject>();
@@ -71,27 +71,27 @@ public class AUDIO : WAITFORME
 
     void LateUpdate()
     {
-        foreach (KeyValuePair<string, List<Vector3>> a in Sounds_This_Frame)
+        foreach (KeyValuePair<string, List<Vector3>> sound in Sounds_This_Frame)
         {
-            List<GameObject> prefaps = new List<GameObject>();
+            List<GameObject> prefabs = new List<GameObject>();
 
-            if (Audio_Logic_Clips.ContainsKey(a.Key))
+            if (Audio_Logic_Clips.ContainsKey(sound.Key))
             {
-                prefaps = Audio_Logic_Clips[a.Key].Prefab;
+                prefabs = Audio_Logic_Clips[sound.Key].Prefab;
             }
             else
             {
-                Debug.LogError("Unable to find audio clip " + a.Key);
+                Debug.LogError("Unable to find audio clip " + sound.Key);
                 continue;
             }
 
             int count = 0;
-            foreach (Vector3 pos in a.Value)
+            foreach (Vector3 pos in sound.Value)
             {
-                int random = Random.Range(0, prefaps.Count);
+                int random = Random.Range(0, prefabs.Count);
 
-                GameObject new_audio = Instantiate(prefaps[random].gameObject,
-                    pos, Quaternion.identity) as GameObject;
+                GameObject new_audio = Instantiate(prefabs[random].gameObject,
+                    pos, Quaternion.identity);
 
                 new_audio.transform.parent = LINKER.m._HOLDER.Audio_One_Shots_Holder;
 
@@ -173,10 +173,10 @@ public class AUDIO : WAITFORME
         List<GameObject> Destroy_Audio = new List<GameObject>();
         foreach (Transform child in LINKER.m._HOLDER.Audio_One_Shots_Holder)
         {
-            AudioSource a = child.GetComponent<AudioSource>();
-            if (a != null)
+            AudioSource source = child.GetComponent<AudioSource>();
+            if (source != null)
             {
-                if (a.isPlaying)
+                if (source.isPlaying)
                 {
                     continue;
                 }
