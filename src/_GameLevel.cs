@@ -476,8 +476,7 @@ public class GameLevel : MonoBehaviour
         if (student.UnansweredQuestions.Count != 0)
         {
             int ran_number = RANDOMIZER.m.GetRandomInt(0, student.UnansweredQuestions.Count);
-            int number_to_complete = student.UnansweredQuestions[ran_number];
-            value = number_to_complete;
+            value = student.UnansweredQuestions[ran_number];
 
             if (who_has_it_right.Contains(student.name) && Current_Question_Index <= CreateQuestionTexture.m.Max_Questions - 1 && Current_Question_Index >= 0)
             {
@@ -487,8 +486,7 @@ public class GameLevel : MonoBehaviour
         }
         else
         {
-            int ran_number = RANDOMIZER.m.GetRandomInt(0, CreateQuestionTexture.m.Max_Questions);
-            value = ran_number;
+            value = RANDOMIZER.m.GetRandomInt(0, CreateQuestionTexture.m.Max_Questions);
 
             if (who_has_it_right.Contains(student.name) && Current_Question_Index <= CreateQuestionTexture.m.Max_Questions - 1 && Current_Question_Index >= 0)
             {
