@@ -229,9 +229,9 @@ public class Classroom : MonoBehaviour
 
 		LINKER.m._AUDIOLOOP.StartAudioLoop( "StudentClassChatter" );
 
-		foreach( var temp in LINKER.m._GAMELEVEL.Students )
+		foreach( var student in LINKER.m._GAMELEVEL.Students )
 		{
-			temp.Value.Student_Animation.ChatterStart( chatter_timer );
+			student.Value.Student_Animation.ChatterStart( chatter_timer );
 		}
 
 		STUDENTS_ARE_CHATTERING = true;
@@ -248,11 +248,11 @@ public class Classroom : MonoBehaviour
 
 		LINKER.m._AUDIOLOOP.StopAudioLoop( "StudentClassChatter" );
 
-		foreach( var temp in LINKER.m._GAMELEVEL.Students )
+		foreach( var student in LINKER.m._GAMELEVEL.Students )
 		{
-			temp.Value.Student_Animation.ReduceAngerLevel( 1 );
+			student.Value.Student_Animation.ReduceAngerLevel( 1 );
 
-			temp.Value.Student_Animation.EndChatter();
+			student.Value.Student_Animation.EndChatter();
 		}
 	}
 
