@@ -349,8 +349,8 @@ public class StudentAnimation : MonoBehaviour
         float Direction_To_Apply = 0.5f;
         if (Direction_To_Student == -1f)
         {
-            int val = UnityEngine.Random.Range(0, 1);
-            if (val == 0)
+            int coin = UnityEngine.Random.Range(0, 1);
+            if (coin == 0)
             {
                 Direction_To_Apply = 1f;
             }
