@@ -50,9 +50,9 @@ public class Tutorial : MonoBehaviour
 			Debug.LogWarning("BAM SHOOT!");
 			if(m_ConvertInput.SHOOT){
 				if(Current_Selected_Target != null){
-					GameObject MMMM = Instantiate(this.Shot_Eraser, this.m_Pointer.m_LaserPointer.transform.position, this.m_Pointer.transform.rotation);
-					MMMM.transform.forward = this.m_Pointer.Movement_Forward_Vector;
-					MMMM.transform.parent = this.Aim_Eraser.transform;
+					GameObject shot_eraser = Instantiate(this.Shot_Eraser, this.m_Pointer.m_LaserPointer.transform.position, this.m_Pointer.transform.rotation);
+					shot_eraser.transform.forward = this.m_Pointer.Movement_Forward_Vector;
+					shot_eraser.transform.parent = this.Aim_Eraser.transform;
 					LINKER.m._AUDIO.PlayAudioOneShot("EraserThrow", Vector3.zero);
 				}else{Eraser_Manager.GrantEraser();}
 			}
