@@ -88,8 +88,8 @@ public class Tutorial : MonoBehaviour
 			return;
 		}
 		ray = new Ray(View_Managers.position, View_Managers.forward);
-		LayerMask TestMask = 1 << LayerMask.NameToLayer("EraserTargets");
-		if(Physics.Raycast(ray,out HIT,this.Max_View_Distance,TestMask)){
+		LayerMask ERASERMASK = 1 << LayerMask.NameToLayer("EraserTargets");
+		if(Physics.Raycast(ray,out HIT,this.Max_View_Distance,ERASERMASK)){
 			Debug.LogWarning("HIT " + HIT.transform.gameObject.name);
 			Current_Selected_Target = HIT.transform.gameObject.GetComponent<EraserSubTarget>();
 			if(Current_Selected_Target == null){if(HIT.transform.parent != null){Current_Selected_Target = HIT.transform.parent.gameObject.GetComponent<EraserSubTarget>();}}
