@@ -341,11 +341,11 @@ public class EraserTarget : MonoBehaviour
 
 		if( IS_STUDENT )
 		{
-			DolphinStudent tempts = Student_Name_Source.GetComponent<DolphinStudent>();
+			DolphinStudent hit_student = Student_Name_Source.GetComponent<DolphinStudent>();
 
-            if ( tempts != null )
+            if ( hit_student != null )
             {
-				tempts.Student_Animation.HitByEraser();
+				hit_student.Student_Animation.HitByEraser();
             }
 
             Debug.Log("I hit a student " + Student_Name_Source.transform.gameObject.name);
