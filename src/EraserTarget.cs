@@ -141,33 +141,33 @@ public class EraserTarget : MonoBehaviour
 			}
 		}
 
-		bool all_null = false;
+		bool any_null = false;
 
-        if ( !all_null )
+        if ( !any_null )
 		{
 			foreach (var renderer in m_MeshRenderers)
 			{
 				if (renderer == null)
 				{
-					all_null = true;
+					any_null = true;
 					break;
 				}
 			}
 
-			if (!all_null)
+			if (!any_null)
 			{
 				foreach (var renderer in m_SkinnedMeshRenderers)
 				{
 					if (renderer == null)
 					{
-						all_null = true;
+						any_null = true;
 						break;
 					}
 				}
 			}
 		}
 
-		if (all_null)
+		if (any_null)
 		{
 			m_MeshRenderers = new MeshRenderer[0];
 			m_SkinnedMeshRenderers = new SkinnedMeshRenderer[0];
