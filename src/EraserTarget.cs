@@ -250,11 +250,11 @@ public class EraserTarget : MonoBehaviour
 
 		if( EMISSION_FADE )
 		{
-			float temp = (Current_Glow * 0.5f) + 0.75f;
+			float emission = (Current_Glow * 0.5f) + 0.75f;
 
 			foreach (Material m in Current_Material)
 			{
-				m.SetColor("_EmissionColor", new Color(temp, temp, temp, temp));
+				m.SetColor("_EmissionColor", new Color(emission, emission, emission, emission));
 			}
 		}
 		else
