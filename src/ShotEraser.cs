@@ -54,9 +54,9 @@ public class ShotEraser : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         if (ABSORBED) { return; }
-        EraserSubTarget ert = other.GetComponent<EraserSubTarget>();
-        if (ert == null) { return; }
-        ABSORBED = ert.GotHit(other.transform.position);
+        EraserSubTarget sub_target = other.GetComponent<EraserSubTarget>();
+        if (sub_target == null) { return; }
+        ABSORBED = sub_target.GotHit(other.transform.position);
         if(ABSORBED)
         {
             Debug.LogError("INSTANTIATING PUFF");
