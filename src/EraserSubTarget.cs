@@ -6,10 +6,10 @@ public class EraserSubTarget : MonoBehaviour
 
 	public void Start()
 	{
-		MeshRenderer temp = gameObject.GetComponent<MeshRenderer>();
+		MeshRenderer mesh_renderer = gameObject.GetComponent<MeshRenderer>();
 
-		if( temp != null )
-			temp.enabled = false;
+		if( mesh_renderer != null )
+			mesh_renderer.enabled = false;
 
 	}
 
