@@ -41,10 +41,10 @@ public class EraserAimer : MonoBehaviour
 
         bool currentlyLookingAtSomething = false;
 
-        GameObject temp = m_Pointer.m_LaserPointer.Current_GameObject;
-        if (temp != null)
+        GameObject pointed_object = m_Pointer.m_LaserPointer.Current_GameObject;
+        if (pointed_object != null)
         {
-            string current_object_name = temp.name;
+            string current_object_name = pointed_object.name;
 
             if (current_object_name == "MainMenu" && LINKER.m._GAMELEVEL.Menu_Index == GameStates.PLAYING)
             {
