@@ -157,7 +157,7 @@ public class ThrowEraser : MonoBehaviour {
 
         if (!NO_TARGET_REQUIRED && Eraser_Aimer.Current_Selected_Target != null)
         {
-            GameObject shot_eraser = (GameObject)Instantiate(Shot_Eraser, m_Pointer.LineRender_1, m_Pointer.transform.rotation);
+            GameObject shot_eraser = Instantiate(Shot_Eraser, m_Pointer.LineRender_1, m_Pointer.transform.rotation);
             shot_eraser.transform.forward = m_Pointer.LineForward;
             shot_eraser.transform.parent = Aim_Eraser.transform;
 
@@ -166,7 +166,7 @@ public class ThrowEraser : MonoBehaviour {
         }
         else if(NO_TARGET_REQUIRED)
         {
-            GameObject shot_eraser = (GameObject)Instantiate(Shot_Eraser, m_Pointer.m_LaserPointer.transform.position, m_Pointer.transform.rotation);
+            GameObject shot_eraser = Instantiate(Shot_Eraser, m_Pointer.m_LaserPointer.transform.position, m_Pointer.transform.rotation);
             shot_eraser.transform.forward = m_Pointer.Movement_Forward_Vector;
             shot_eraser.transform.parent = Aim_Eraser.transform;
 
