@@ -170,8 +170,7 @@ public class ConvertInput : WAITFORME
 		{
 			y_value = -y_value;
 		}
-		float sensitivity = 1;
-		sensitivity = 1 + (CFF.m.I("mouse_sensitivity") - 6) * 0.1f;
+		float sensitivity = 1 + (CFF.m.I("mouse_sensitivity") - 6) * 0.1f;
 		x_value *= sensitivity;
 		y_value *= sensitivity;
 		CAM_ROTATION.y += x_value;
