@@ -141,33 +141,33 @@ public class EraserTarget : MonoBehaviour
 			}
 		}
 
-		bool all_null = false;
+		bool any_null = false;
 
-        if ( !all_null )
+        if ( !any_null )
 		{
 			foreach (var renderer in m_MeshRenderers)
 			{
 				if (renderer == null)
 				{
-					all_null = true;
+					any_null = true;
 					break;
 				}
 			}
 
-			if (!all_null)
+			if (!any_null)
 			{
 				foreach (var renderer in m_SkinnedMeshRenderers)
 				{
 					if (renderer == null)
 					{
-						all_null = true;
+						any_null = true;
 						break;
 					}
 				}
 			}
 		}
 
-		if (all_null)
+		if (any_null)
 		{
 			m_MeshRenderers = new MeshRenderer[0];
 			m_SkinnedMeshRenderers = new SkinnedMeshRenderer[0];
@@ -250,11 +250,11 @@ public class EraserTarget : MonoBehaviour
 
 		if( EMISSION_FADE )
 		{
-			float temp = (Current_Glow * 0.5f) + 0.75f;
+			float emission = (Current_Glow * 0.5f) + 0.75f;
 
 			foreach (Material m in Current_Material)
 			{
-				m.SetColor("_EmissionColor", new Color(temp, temp, temp, temp));
+				m.SetColor("_EmissionColor", new Color(emission, emission, emission, emission));
 			}
 		}
 		else
@@ -341,11 +341,11 @@ public class EraserTarget : MonoBehaviour
 
 		if( IS_STUDENT )
 		{
-			DolphinStudent tempts = Student_Name_Source.GetComponent<DolphinStudent>();
+			DolphinStudent hit_student = Student_Name_Source.GetComponent<DolphinStudent>();
 
-            if ( tempts != null )
+            if ( hit_student != null )
             {
-				tempts.Student_Animation.HitByEraser();
+				hit_student.Student_Animation.HitByEraser();
             }
 
             Debug.Log("I hit a student " + Student_Name_Source.transform.gameObject.name);

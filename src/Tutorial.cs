@@ -50,9 +50,9 @@ public class Tutorial : MonoBehaviour
 			Debug.LogWarning("BAM SHOOT!");
 			if(m_ConvertInput.SHOOT){
 				if(Current_Selected_Target != null){
-					GameObject MMMM = Instantiate(this.Shot_Eraser, this.m_Pointer.m_LaserPointer.transform.position, this.m_Pointer.transform.rotation);
-					MMMM.transform.forward = this.m_Pointer.Movement_Forward_Vector;
-					MMMM.transform.parent = this.Aim_Eraser.transform;
+					GameObject shot_eraser = Instantiate(this.Shot_Eraser, this.m_Pointer.m_LaserPointer.transform.position, this.m_Pointer.transform.rotation);
+					shot_eraser.transform.forward = this.m_Pointer.Movement_Forward_Vector;
+					shot_eraser.transform.parent = this.Aim_Eraser.transform;
 					LINKER.m._AUDIO.PlayAudioOneShot("EraserThrow", Vector3.zero);
 				}else{Eraser_Manager.GrantEraser();}
 			}
@@ -88,8 +88,8 @@ public class Tutorial : MonoBehaviour
 			return;
 		}
 		ray = new Ray(View_Managers.position, View_Managers.forward);
-		LayerMask TestMask = 1 << LayerMask.NameToLayer("EraserTargets");
-		if(Physics.Raycast(ray,out HIT,this.Max_View_Distance,TestMask)){
+		LayerMask ERASERMASK = 1 << LayerMask.NameToLayer("EraserTargets");
+		if(Physics.Raycast(ray,out HIT,this.Max_View_Distance,ERASERMASK)){
 			Debug.LogWarning("HIT " + HIT.transform.gameObject.name);
 			Current_Selected_Target = HIT.transform.gameObject.GetComponent<EraserSubTarget>();
 			if(Current_Selected_Target == null){if(HIT.transform.parent != null){Current_Selected_Target = HIT.transform.parent.gameObject.GetComponent<EraserSubTarget>();}}
