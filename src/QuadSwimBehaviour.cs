@@ -143,29 +143,25 @@ public class MonteCarlo
 
 	public int SelectCarlo()
 	{
-		float num = 0f;
-		foreach (float num2 in this.Visit_Percent)
+		float weight_sum = 0f;
+		foreach (float weight in this.Visit_Percent)
 		{
-			num += num2;
+			weight_sum += weight;
 		}
-		float num3 = UnityEngine.Random.Range(0f, num);
-		num = 0f;
+		float draw = UnityEngine.Random.Range(0f, weight_sum);
+		weight_sum = 0f;
 		int result = -1;
 		for (int i = 0; i < this.Visit_Percent.Count; i++)
 		{
-			num += this.Visit_Percent[i];
-			if (num > num3 && result == -1)
+			weight_sum += this.Visit_Percent[i];
+			if (weight_sum > draw && result == -1)
 			{
 				result = i;
-				List<float> visit_Percent = this.Visit_Percent;
-				int index = i;
-				visit_Percent[index] -= this.Percent_Of_One_Hundred_Divided_By_Two;
+				this.Visit_Percent[i] -= this.Percent_Of_One_Hundred_Divided_By_Two;
 			}
 			else
 			{
-				List<float> visit_Percent2 = this.Visit_Percent;
-				int index2 = i;
-				visit_Percent2[index2] += this.Split_Weighted_Value;
+				this.Visit_Percent[i] += this.Split_Weighted_Value;
 			}
 		}
 		return result;
