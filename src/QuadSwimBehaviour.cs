@@ -119,26 +119,26 @@ public class MonteCarlo
 {
 	public MonteCarlo(int num_nodes)
 	{
-		this.Percent_Of_One_Hundred_Divided_By_Two = 100f / (float)num_nodes;
+		this.Percent_Of_One_Hundred_Divided_By_Two = 100f / num_nodes;
 		this.Visit_Percent = new List<float>();
 		for (int i = 0; i < num_nodes; i++)
 		{
 			this.Visit_Percent.Add(this.Percent_Of_One_Hundred_Divided_By_Two);
 		}
 		this.Percent_Of_One_Hundred_Divided_By_Two /= 2f;
-		this.Split_Weighted_Value = this.Percent_Of_One_Hundred_Divided_By_Two / (float)(num_nodes - 1);
+		this.Split_Weighted_Value = this.Percent_Of_One_Hundred_Divided_By_Two / (num_nodes - 1);
 	}
 
 	public MonteCarlo(int num_nodes, float[] starting_values)
 	{
-		this.Percent_Of_One_Hundred_Divided_By_Two = 100f / (float)num_nodes;
+		this.Percent_Of_One_Hundred_Divided_By_Two = 100f / num_nodes;
 		this.Visit_Percent = new List<float>();
 		for (int i = 0; i < num_nodes; i++)
 		{
 			this.Visit_Percent.Add(starting_values[i]);
 		}
 		this.Percent_Of_One_Hundred_Divided_By_Two /= 2f;
-		this.Split_Weighted_Value = this.Percent_Of_One_Hundred_Divided_By_Two / (float)(num_nodes - 1);
+		this.Split_Weighted_Value = this.Percent_Of_One_Hundred_Divided_By_Two / (num_nodes - 1);
 	}
 
 	public int SelectCarlo()
