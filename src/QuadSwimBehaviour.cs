@@ -85,9 +85,9 @@ public class QuadSwimBehaviour : MonoBehaviour
 			while (time_passed != 1f)
 			{
 				time_passed = Mathf.Min(1f, time_passed + Time.deltaTime / 2.5f);
-				foreach (Transform transform in this.Cronie_Bodies)
+				foreach (Transform cronie_body in this.Cronie_Bodies)
 				{
-					transform.LookAt(Vector3.Lerp(start_look + transform.position, end_look + transform.position, time_passed));
+					cronie_body.LookAt(Vector3.Lerp(start_look + cronie_body.position, end_look + cronie_body.position, time_passed));
 				}
 				yield return null;
 			}
