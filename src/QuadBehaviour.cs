@@ -69,9 +69,9 @@ public class QuadBehaviour : MonoBehaviour
 	public void StopComponent()
 	{
 		Debug.LogError("STOPPING QUAD BEHAVIOUR");
-		foreach (KeyValuePair<int, TeacherPath> keyValuePair in this.Teacher_Paths)
+		foreach (KeyValuePair<int, TeacherPath> path_entry in this.Teacher_Paths)
 		{
-			UnityEngine.Object.Destroy(keyValuePair.Value.gameObject);
+			UnityEngine.Object.Destroy(path_entry.Value.gameObject);
 		}
 		this.Teacher_Paths = new Dictionary<int, TeacherPath>();
 	}
@@ -82,22 +82,21 @@ public class QuadBehaviour : MonoBehaviour
 		{
 			this.Lockstep_Waiting = 0;
 			this.Current_Lockstep_Node++;
-			BasicTeacher[] array = new BasicTeacher[this.Teacher_Paths.Count];
-			int num = 0;
+			BasicTeacher[] path_teachers = new BasicTeacher[this.Teacher_Paths.Count];
+			int index = 0;
 			using (Dictionary<int, TeacherPath>.Enumerator enumerator = this.Teacher_Paths.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					KeyValuePair<int, TeacherPath> keyValuePair = enumerator.Current;
-					array[num] = keyValuePair.Value.Basic_Teacher;
-					num++;
+					path_teachers[index] = enumerator.Current.Value.Basic_Teacher;
+					index++;
 				}
 			}
-			num = 0;
-			while (num < array.Length)
+			index = 0;
+			while (index < path_teachers.Length)
 			{
-				this.MoveToNextPoint(array[num]);
-				num++;
+				this.MoveToNextPoint(path_teachers[index]);
+				index++;
 			}
 		}
 		if (this.Waiting_Nodes == 4)
@@ -123,27 +122,26 @@ public class QuadBehaviour : MonoBehaviour
 		{
 			while (enumerator2.MoveNext())
 			{
-				KeyValuePair<int, TeacherPath> keyValuePair2 = enumerator2.Current;
-				TeacherPath value = keyValuePair2.Value;
-				if (value.READY)
+				TeacherPath teacher_path = enumerator2.Current.Value;
+				if (teacher_path.READY)
 				{
-					if (!value.RUNNING)
+					if (!teacher_path.RUNNING)
 					{
 						if (this.Waiting_Nodes == 0)
 						{
-							value.RUNNING = true;
-							this.CheckTeacher(value.Basic_Teacher);
+							teacher_path.RUNNING = true;
+							this.CheckTeacher(teacher_path.Basic_Teacher);
 						}
 					}
 					else
 					{
-						if (value.Student_Target == string.Empty)
+						if (teacher_path.Student_Target == string.Empty)
 						{
 							continue;
 						}
-						if (value.UpdateEvent())
+						if (teacher_path.UpdateEvent())
 						{
-							this.MoveToNextPoint(value.Basic_Teacher);
+							this.MoveToNextPoint(teacher_path.Basic_Teacher);
 						}
 					}
 				}
@@ -179,8 +177,8 @@ public class QuadBehaviour : MonoBehaviour
 	private void GetNextPoint(BasicTeacher basic_teacher)
 	{
 		TeacherPath teacherPath = this.Teacher_Paths[basic_teacher.Teacher_ID];
-		string[] array = teacherPath.Path_Nodes[teacherPath.Current_Node].Split(Chars.dash, StringSplitOptions.None);
-		basic_teacher.Next_Move_Point = LINKER.m._GAMELEVEL.Preloaded_Pathfinding[basic_teacher.Teacher_Name].FindNextSwim(array[0]);
+		string[] node_parts = teacherPath.Path_Nodes[teacherPath.Current_Node].Split(Chars.dash, StringSplitOptions.None);
+		basic_teacher.Next_Move_Point = LINKER.m._GAMELEVEL.Preloaded_Pathfinding[basic_teacher.Teacher_Name].FindNextSwim(node_parts[0]);
 		teacherPath.Current_Node++;
 		if (teacherPath.Current_Node == teacherPath.Path_Nodes.Length)
 		{
@@ -205,12 +203,11 @@ public class QuadBehaviour : MonoBehaviour
 			}
 			if (teacherPath.Current_Node > 1)
 			{
-				string text = teacherPath.Path_Nodes[teacherPath.Current_Node - 2];
-				string[] array = text.Split(Chars.dash, StringSplitOptions.None);
-				if (array.Length == 2)
+				string[] node_parts = teacherPath.Path_Nodes[teacherPath.Current_Node - 2].Split(Chars.dash, StringSplitOptions.None);
+				if (node_parts.Length == 2)
 				{
 					teacherPath.SetBasicTeacher(basic_teacher);
-					if (teacherPath.VisitStudentEvent(array[1]))
+					if (teacherPath.VisitStudentEvent(node_parts[1]))
 					{
 						return;
 					}
@@ -219,14 +216,14 @@ public class QuadBehaviour : MonoBehaviour
 			this.MoveToNextPoint(basic_teacher);
 			return;
 		}
-		GameObject gameObject = new GameObject();
-		gameObject.transform.parent = base.transform;
-		TeacherPath teacherPath2 = gameObject.AddComponent<TeacherPath>();
-		teacherPath2.SetBasicTeacher(basic_teacher);
+		GameObject path_object = new GameObject();
+		path_object.transform.parent = base.transform;
+		TeacherPath new_path = path_object.AddComponent<TeacherPath>();
+		new_path.SetBasicTeacher(basic_teacher);
 		this.Current_Lockstep_Node = 0;
 		Debug.LogError("CREATING PATH " + basic_teacher.Teacher_ID);
-		this.Teacher_Paths.Add(basic_teacher.Teacher_ID, teacherPath2);
+		this.Teacher_Paths.Add(basic_teacher.Teacher_ID, new_path);
 		this.Waiting_Nodes++;
-		base.StartCoroutine(teacherPath2.LoadPath(basic_teacher.Teacher_ID, this.Possible_Folders[this.Current_Folder_Index], this.Current_Folder_File_Index));
+		base.StartCoroutine(new_path.LoadPath(basic_teacher.Teacher_ID, this.Possible_Folders[this.Current_Folder_Index], this.Current_Folder_File_Index));
 	}
 }
