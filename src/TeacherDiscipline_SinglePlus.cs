@@ -109,9 +109,9 @@ public class TeacherDiscipline_SinglePlus : TeacherDiscipline
 				yield return null;
 			}
 			this.CAUGHT_PLAYER_AND_WILL_DISCIPLINE = false;
-			foreach (KeyValuePair<string, DolphinStudent> keyValuePair in LINKER.m._GAMELEVEL.Students)
+			foreach (KeyValuePair<string, DolphinStudent> student_entry in LINKER.m._GAMELEVEL.Students)
 			{
-				keyValuePair.Value.Student_Animation.RaiseAngerLevel();
+				student_entry.Value.Student_Animation.RaiseAngerLevel();
 			}
 			this.WRITE_MARKS_ON_BOARD = true;
 			this.m_Teach.BeginMovement(new string[]
