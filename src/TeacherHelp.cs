@@ -94,12 +94,12 @@ public class TeacherHelp_SinglePlus : TeacherHelp
 			Debug.Log("HELPING STUDENT INDEX " + dolphinStudent.name);
 		}
 		LINKER.m._AUDIO.PlayAudioOneShot("StudentRaiseHand", Vector3.zero);
-		int num = m_Teach.BeginMovement(new string[]
+		int destination_index = m_Teach.BeginMovement(new string[]
 		{
 			dolphinStudent.Adjacent_Pathing_Left,
 			dolphinStudent.Adjacent_Pathing_Right
 		});
-		if (num == 0)
+		if (destination_index == 0)
 		{
 			dolphinStudent.Student_Animation.HoldHandUp("Right");
 		}
