@@ -64,7 +64,7 @@ public class TeacherDiscipline : AIComponent
     
     public Vector3 RotateY(Vector3 v, float angle)
     {
-        angle = 0.017453292f * angle;
+        angle = Mathf.Deg2Rad * angle;
         float sin = Mathf.Sin(angle);
         float cos = Mathf.Cos(angle);
 
