@@ -1,5 +1,4 @@
 using System.Collections; using System.Collections.Generic; using UnityEngine; 
-	using ww=CFF;
 	//AI Components handle specific data behaviours
 	public class TeacherIdle : AIComponent {
 
@@ -71,7 +70,7 @@ using System.Collections; using System.Collections.Generic; using UnityEngine;
 
 			if (Wander_Teachers_Indexes.Contains(id))
 			{
-				if (ww.m.I("should_swim^" + basic_teacher.Teacher_Name) == 1)
+				if (CFF.m.I("should_swim^" + basic_teacher.Teacher_Name) == 1)
 				{
 					basic_teacher.Last_Move_Point = basic_teacher.Current_Move_Point;
 					basic_teacher.Current_Move_Point = basic_teacher.Next_Move_Point;
