@@ -1,5 +1,4 @@
-using System.Collections; using System.Collections.Generic; using UnityEngine; using tx=UnityEngine.UI.Text; 
-	using ww=CFF;
+using System.Collections; using System.Collections.Generic; using UnityEngine; 
 
 	public class TeacherSpeech : AIComponent {
 		public TeacherSpeaks m_TeacherSpeaks;
