@@ -85,9 +85,9 @@ public class QuadSwimBehaviour : MonoBehaviour
 			while (time_passed != 1f)
 			{
 				time_passed = Mathf.Min(1f, time_passed + Time.deltaTime / 2.5f);
-				foreach (Transform transform in this.Cronie_Bodies)
+				foreach (Transform cronie_body in this.Cronie_Bodies)
 				{
-					transform.LookAt(Vector3.Lerp(start_look + transform.position, end_look + transform.position, time_passed));
+					cronie_body.LookAt(Vector3.Lerp(start_look + cronie_body.position, end_look + cronie_body.position, time_passed));
 				}
 				yield return null;
 			}
@@ -119,53 +119,49 @@ public class MonteCarlo
 {
 	public MonteCarlo(int num_nodes)
 	{
-		this.Percent_Of_One_Hundred_Divided_By_Two = 100f / (float)num_nodes;
+		this.Percent_Of_One_Hundred_Divided_By_Two = 100f / num_nodes;
 		this.Visit_Percent = new List<float>();
 		for (int i = 0; i < num_nodes; i++)
 		{
 			this.Visit_Percent.Add(this.Percent_Of_One_Hundred_Divided_By_Two);
 		}
 		this.Percent_Of_One_Hundred_Divided_By_Two /= 2f;
-		this.Split_Weighted_Value = this.Percent_Of_One_Hundred_Divided_By_Two / (float)(num_nodes - 1);
+		this.Split_Weighted_Value = this.Percent_Of_One_Hundred_Divided_By_Two / (num_nodes - 1);
 	}
 
 	public MonteCarlo(int num_nodes, float[] starting_values)
 	{
-		this.Percent_Of_One_Hundred_Divided_By_Two = 100f / (float)num_nodes;
+		this.Percent_Of_One_Hundred_Divided_By_Two = 100f / num_nodes;
 		this.Visit_Percent = new List<float>();
 		for (int i = 0; i < num_nodes; i++)
 		{
 			this.Visit_Percent.Add(starting_values[i]);
 		}
 		this.Percent_Of_One_Hundred_Divided_By_Two /= 2f;
-		this.Split_Weighted_Value = this.Percent_Of_One_Hundred_Divided_By_Two / (float)(num_nodes - 1);
+		this.Split_Weighted_Value = this.Percent_Of_One_Hundred_Divided_By_Two / (num_nodes - 1);
 	}
 
 	public int SelectCarlo()
 	{
-		float num = 0f;
-		foreach (float num2 in this.Visit_Percent)
+		float weight_sum = 0f;
+		foreach (float weight in this.Visit_Percent)
 		{
-			num += num2;
+			weight_sum += weight;
 		}
-		float num3 = UnityEngine.Random.Range(0f, num);
-		num = 0f;
+		float draw = UnityEngine.Random.Range(0f, weight_sum);
+		weight_sum = 0f;
 		int result = -1;
 		for (int i = 0; i < this.Visit_Percent.Count; i++)
 		{
-			num += this.Visit_Percent[i];
-			if (num > num3 && result == -1)
+			weight_sum += this.Visit_Percent[i];
+			if (weight_sum > draw && result == -1)
 			{
 				result = i;
-				List<float> visit_Percent = this.Visit_Percent;
-				int index = i;
-				visit_Percent[index] -= this.Percent_Of_One_Hundred_Divided_By_Two;
+				this.Visit_Percent[i] -= this.Percent_Of_One_Hundred_Divided_By_Two;
 			}
 			else
 			{
-				List<float> visit_Percent2 = this.Visit_Percent;
-				int index2 = i;
-				visit_Percent2[index2] += this.Split_Weighted_Value;
+				this.Visit_Percent[i] += this.Split_Weighted_Value;
 			}
 		}
 		return result;
